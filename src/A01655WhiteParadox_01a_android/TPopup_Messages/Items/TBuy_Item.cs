@@ -1,0 +1,15 @@
+using UnityEngine;
+using UnityEngine.UI;
+using EnhancedUI.EnhancedScroller;
+
+public class TBuy_Item
+{
+    public int Id;
+    public string Name;
+    public int Gold;
+
+    public TBuy_Item()
+    {
+
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class TTips
+{
+    public int Id;
+    public string Doc;
+};
