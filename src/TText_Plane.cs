@@ -489,6 +489,10 @@ public class TText_Plane : MonoBehaviour
     {
         Menu3_Image.Show (_default_ans, _ans0, _ans1, _ans2);
     }
+    public void Display_Talk_Menu(int _default_ans, string[] _ans)
+    {
+        Display_Talk_Menu (_default_ans, _ans[0], _ans[1], _ans.Length > 2 ? _ans[2] : null);
+    }
 
     /// <summary>
     /// 会話メニューの終了待ち

@@ -62,7 +62,7 @@ public class TCurtainScript : MonoBehaviour {
 		this.gameObject.SetActive(false);
 	}
 
-	public void FaderOut(float _time) {
+	public void FaderOut(float _time = 1f) {
 		if(TCameraFilter.Instance != null) {
 			TCameraFilter.Instance.Idle();
 		}
@@ -105,7 +105,7 @@ public class TCurtainScript : MonoBehaviour {
 		this.gameObject.transform.SetAsLastSibling();
 		StartCoroutine(OnCoroutine_FaderIn(_scene_name, _time, _center));
 	}
-	public void FaderIn(System.Action _callback, float _time = 1f, bool _center = false) {
+	public void FaderIn(System.Action _callback = null, float _time = 1f, bool _center = false) {
 		FFaderIn_callback = _callback;
 		Year25_Object.gameObject.SetActive(false);
 		this.gameObject.SetActive(true);

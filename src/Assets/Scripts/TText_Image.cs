@@ -33,6 +33,13 @@ public class TText_Image : MonoBehaviour
 	}
 	
 	public int Status_Flag;	// -1:表示中、 0:非表示中、 1:表示
+	public static class Cls_Status	// Status_Flag の値
+	{
+		public const int INIT = -1;	// 表示中
+		public const int NONE = 0;	// 非表示中
+		public const int DISP = 1;	// 表示
+		public const int WAITING = 2;	// 表示済みでボタン待ち
+	}
 	private RectTransform FSelf_RectTransform;
 	private string FMessage;
 

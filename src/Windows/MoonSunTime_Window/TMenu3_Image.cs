@@ -23,6 +23,9 @@ public class TMenu3_Image : MonoBehaviour {
 	public  int Question_Ans { get { return FQuestion_Ans; } }
 
 	public int Status_Flag;
+	public static class Cls_Status {	// Status_Flag の値
+		public const int NONE = 0;	// 非表示
+	}
 
 	// Use this for initialization
 	void Awake () {

@@ -75,7 +75,7 @@ public class TOptions_Plane : MonoBehaviour {
 			if(string.IsNullOrEmpty(_value) == false) {
 				TGameData.Instance.Player_Name = _value;
 				TUsers.Instance.Owner.NickName = _value;
-				TClient.Instance.Req_Update_ProFile(TUsers.Instance.Owner.NickName);
+				TClient.Instance.Req_Update_ProFile(TUsers.Instance.Owner.NickName, 0, null);
 			}
 		});
 

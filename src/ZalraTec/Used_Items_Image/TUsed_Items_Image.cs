@@ -927,7 +927,7 @@ public class TUsed_Items_Image : MonoBehaviour, IEnhancedScrollerDelegate
 
                         TUsed_Items_Plane.Instance.Off();
 
-                        TDungeons_Image.Instance.Show(false);
+                        TDungeons_Image.Instance.Show(false, true);
                     }
                     break;
 
@@ -945,7 +945,7 @@ public class TUsed_Items_Image : MonoBehaviour, IEnhancedScrollerDelegate
 
                         TUsed_Items_Plane.Instance.Off();
 
-                        TBigmap_Image.Instance.Show();
+                        TBigmap_Image.Instance.Show(false);
                     }
                     break;
 
@@ -961,7 +961,7 @@ public class TUsed_Items_Image : MonoBehaviour, IEnhancedScrollerDelegate
 
                         TUsed_Items_Plane.Instance.Off();
 
-                        TDungeons_Image.Instance.Show(true);
+                        TDungeons_Image.Instance.Show(true, true);
                     }
                     break;
 

@@ -8,6 +8,10 @@ using EnhancedUI.EnhancedScroller;
 public class TItems_Image : MonoBehaviour, IEnhancedScrollerDelegate
 {
     public int Status_Flag;
+    public static class Cls_Status // Status_Flag 的值
+    {
+        public const int NONE = 0; // 非表示
+    }
 
     private EnhancedScroller Scroller;
     private Scrollbar Scrollbar;

@@ -602,7 +602,7 @@ public class TCameraFilter : MonoBehaviour
 
 	#region OnNext_FX_EarthQuake
 	float FShow_Time = 0;
-	public void Show_FX_EarthQuake(float _time){
+	public void Show_FX_EarthQuake(float _time = 1.0f){
 		FShow_Time = _time;
 		Next(TGameState.FX_EarthQuake, 0f);
 	}

@@ -102,7 +102,7 @@ public class TGameStaff_Manger : MonoBehaviour {
 	// -------------------------------
 	void OnEventArgs(TEventArgs e) {
 		switch (e.ID) {
-			case TEventArgs.IDs.MESSAGEWINDOW_BUTTONOK:
+			case TEventArgs.IDs.Ret_Login:
 				Next(TGameState.Ret_Login);
 				break;
 		}
