@@ -75,12 +75,17 @@ public sealed class Game : IDisposable
     // An object by name or path, without making a placeholder.
     public static GameObject Find(string name)
     {
-        return Engine.AllObjects().FirstOrDefault(g => g.name == name || Engine.PathOf(g.transform).EndsWith("/" + name));
+        return Engine.AllObjects().FirstOrDefault(g => g.name == name || Engine.PathOf(g.transform) == name || Engine.PathOf(g.transform).EndsWith("/" + name));
     }
     public static bool Active(string name) { GameObject g = Find(name); return g != null && g.activeInHierarchy; }
     public static string Text(string name) { return Find(name).GetComponent<UnityEngine.UI.Text>().text; }
 
-    public string Do(string command) { return Player.Command(command); }
+    // Carries out a player command; a command that finds nothing to act on fails the test.
+    public void Do(string command)
+    {
+        string result = Player.Command(command);
+        Assert.True(result == null, result);
+    }
     public string Screen { get { return Player.Show(); } }
 
     // Runs frames until the condition holds (at most the given simulated seconds).

@@ -43,7 +43,7 @@ public class TitleTests
         Game.Restart();
         Player.Start("Title");
 
-        Assert.Null(game.Do("click Enemy_Illustrations_Button"));
+        game.Do("click Enemy_Illustrations_Button");
         Assert.Equal("Title", Engine.SceneName);
         Assert.Equal(Color.red, Game.Find("Enemy_Illustrations_Button").GetComponent<Image>().color);
         Assert.Equal(Color.white, Game.Find("LoadGame_Button").GetComponent<Image>().color);

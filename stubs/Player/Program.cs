@@ -73,7 +73,8 @@ public static class Player
     static IEnumerable<GameObject> Active() { return Engine.AllObjects().Where(g => g.activeInHierarchy); }
     static bool Named(GameObject g, string name)
     {
-        return g.name == name || Engine.PathOf(g.transform).EndsWith("/" + name.TrimStart('/'));
+        string path = Engine.PathOf(g.transform);
+        return g.name == name || path == name || path.EndsWith("/" + name);
     }
     static string Path(GameObject g) { return Engine.PathOf(g.transform); }
 
@@ -83,6 +84,8 @@ public static class Player
         foreach (GameObject g in Active())
             foreach (Text t in g.GetComponents<Text>())
                 if (t.enabled && t.text.Length > 0) lines.Add(Path(g) + ": " + t.text.Replace("\n", " / "));
+        foreach (GameObject g in Active())
+            foreach (InputField f in g.GetComponents<InputField>()) lines.Add(Path(g) + ": [" + f.text + "]");
         List<string> buttons = Active().Where(g => g.GetComponents<Button>().Any(b => b.enabled && b.interactable)).Select(Path).ToList();
         lines.Add("buttons: " + string.Join(", ", buttons));
         return string.Join(Environment.NewLine, lines);

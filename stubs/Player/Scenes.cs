@@ -15,7 +15,7 @@ public static class Scenes
         { "GameStaff", new[] { typeof(TGameStaff_Manger) } },
         { "LeaderBoard", new[] { typeof(TLeaderBoard_Manger), typeof(TLeaderBoard_Image) } },
         { "ExitGame", new[] { typeof(TExitGame_Manger) } },
-        { "Map0", new Type[0] },
+        { "Map0", new[] { typeof(TPlayer), typeof(TMapCells), typeof(TMapTops), typeof(TActTags), typeof(TActors), typeof(TMapDoors), typeof(TMapTreasures), typeof(TMapEvents), typeof(TMapAreas), typeof(TSearch_Ptr), typeof(TCameraFollow), typeof(TCameraFilter), typeof(TCircle_Mask), typeof(TControl_Plane), typeof(TStatus_Plane), typeof(TMap_Contect), typeof(TMapName), typeof(TBlood_Image), typeof(TAD_Plane), typeof(TText_Plane), typeof(TText_Anime_Image), typeof(TUsed_Items_Plane), typeof(TUsed_Items_Image), typeof(TUsed_Items_Text_Image), typeof(TStatus_Image), typeof(TBigmap_Image), typeof(TDungeons_Image), typeof(TShop_Plane), typeof(TTips_Plane), typeof(TTips_Items_Image), typeof(TOptions_Plane), typeof(TGuid_Window), typeof(TFights_Manger), typeof(TFights_Plane), typeof(TFights_Menu_Image), typeof(TFights_Enemy_Image), typeof(TFights_Items_Image), typeof(TFights_Text_Image), typeof(TFights_BackGround), typeof(TFights_LevelUp_SpriteRenderer), typeof(TGameOver_Image), typeof(TDie_Hit_Image), typeof(TMap_Manger) } },
         // Pages that no code loads, named here so they can be started directly.
         { "Finish_Story", new[] { typeof(TFinish_Story_Manger), typeof(TMask_Window) } },
         { "Staff", new[] { typeof(TStaff_Manger), typeof(TMask_Window) } },
@@ -34,12 +34,30 @@ public static class Scenes
         { "TNew_Player_Window.Actor_Sprite_ary", 4 },
         { "TLeaderBoard_Title_CellView.Winner_Sprite_ary", 2 },
         { "TLeaderBoard_Index_CellView.Winner_Sprite_ary", 2 },
+        { "TMap_Manger.FX_Map_prefab_ary", 32 },
+        { "TAsset_Data.MapCell_Sprite_ary", 240 },
+        { "TDungeons_Image.MapCell_Sprite_ary", 2 },
+        { "TDungeons_Image.Button_Sprite_ary", 2 },
+        { "TDungeons_Image.Door_Sprite_ary", 4 },
+        { "TBigmap_Image.Bigmap_Sprite_ary", 2 },
+        { "TBigmap_Button.Frame_Sprite_ary", 2 },
+        { "TBigmap_Button.Icon_Sprite_ary", 2 },
+        { "TTips_Title_CellView.Check_Sprite_ary", 3 },
+        { "TFights_Manger.FX_prefab_ary", 94 },
+    };
+
+    // Animation events of the missing clips: "Type.Method" -> seconds after the animator's state starts.
+    static readonly Dictionary<string, float> Animation_Events = new Dictionary<string, float>
+    {
+        { "TGameOver_Image.OnAnime_Finish", 3f },
+        { "TText_Anime_Image.OnAnime_Finish", 2f },
     };
 
     public static void Install()
     {
         Engine.SceneBuilder = Build;
         foreach (KeyValuePair<string, int> kv in Arrays) Engine.InspectorArrays[kv.Key] = kv.Value;
+        foreach (KeyValuePair<string, float> kv in Animation_Events) Engine.AnimationEvents[kv.Key] = kv.Value;
     }
 
     static bool Build(string name)

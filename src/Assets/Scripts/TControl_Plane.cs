@@ -63,10 +63,17 @@ public class TControl_Plane : MonoBehaviour
             TOptions_Plane.Instance.Show();
         });
 
-        // 導覽
+        // 導覽（再按一次關閉）
         Guid_Button = THelper.GetChild_Component<Button>(gameObject, "Guid_Button");
         Guid_Button.onClick.AddListener(() => {
-            TGuid_Window.Instance.Show();
+            if (TGuid_Window.Instance.gameObject.activeSelf)
+            {
+                TGuid_Window.Instance.Hiden();
+            }
+            else
+            {
+                TGuid_Window.Instance.Show();
+            }
         });
 
         Dir_Image = THelper.GetChild_Component<Image>(gameObject, "Dir_Image");

@@ -501,7 +501,7 @@ public partial class TMap_Manger : MonoBehaviour {
 					);
 				
 				TMapName.Instance.Show (Map_Data.Name);
-				THelper.PlayMusic ("AKM026");
+				THelper.PlayMusic ("bgm/AKM026");
 
 				yield return new WaitForSeconds (2.0f);
 			} else if (_actor_id == -4) {

@@ -104,6 +104,16 @@ namespace UnityEngine
         Color[] Pixels { get { if (FPixels == null || FPixels.Length != width * height) FPixels = new Color[width * height]; return FPixels; } }
         public Color GetPixel(int x, int y) { return Pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
         public Color GetPixelBilinear(float u, float v) { return GetPixel(Mathf.FloorToInt(u * width), Mathf.FloorToInt(v * height)); }
+        public Color[] GetPixels(int x, int y, int w, int h)
+        {
+            Color[] r = new Color[w * h];
+            for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) r[j * w + i] = GetPixel(x + i, y + j);
+            return r;
+        }
+        public void SetPixels(int x, int y, int w, int h, Color[] colors)
+        {
+            for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) SetPixel(x + i, y + j, colors[j * w + i]);
+        }
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) { Pixels[y * width + x] = c; FImage = null; } }
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
         // Keeps the file and reads its size from a PNG or JPEG header; any other data leaves a blank picture.
@@ -270,16 +280,34 @@ namespace UnityEngine
         }
     }
 
+    // Runs the state it is told, and sends the animation events of the player's table ("Type.Method" -> seconds
+    // after the state starts) to the object's scripts, as the missing animation clips would.
     public class Animator : Behaviour
     {
+        float FTime = -1;
+        bool FWas_Active;
         public float speed { get; set; } = 1f;
         public void Play(string state) { Play(state, 0, 0); }
-        public void Play(string state, int layer, float normalizedTime = 0) { CurrentState = state; }
-        public void SetTrigger(string name) { CurrentState = name; }
+        public void Play(string state, int layer, float normalizedTime = 0) { CurrentState = state; FTime = 0; }
+        public void SetTrigger(string name) { CurrentState = name; FTime = 0; }
         public void SetBool(string name, bool value) { }
         public void SetInteger(string name, int value) { }
         public void SetFloat(string name, float value) { }
         public string CurrentState { get; private set; }
+
+        internal void Tick(float dt)
+        {
+            bool active = isActiveAndEnabled;
+            if (active && !FWas_Active) FTime = 0;
+            FWas_Active = active;
+            if (!active || FTime < 0) return;
+            float before = FTime;
+            FTime += dt * speed;
+            foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
+                foreach (KeyValuePair<string, float> e in Engine.AnimationEvents)
+                    if (e.Key.StartsWith(mb.GetType().Name + ".") && before < e.Value && FTime >= e.Value)
+                        Engine.Message(gameObject, e.Key.Substring(mb.GetType().Name.Length + 1), null);
+        }
     }
 
     public class WWWForm

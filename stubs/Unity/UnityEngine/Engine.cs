@@ -20,8 +20,11 @@ namespace UnityEngine
         public static int Frame { get; private set; }
         // Builds a scene by name; set by the player from its scene table. False when the name is unknown.
         public static Func<string, bool> SceneBuilder;
-        // Inspector array sizes of placeholder components, "Type.Field" -> length (from the player's scene table).
+        // Inspector array sizes of placeholder components, "Type.Field" -> length (from the player's scene table);
+        // arrays of art, sounds or prefabs get blank assets and placeholder prefabs.
         public static readonly Dictionary<string, int> InspectorArrays = new Dictionary<string, int>();
+        // Animation events of the missing clips, "Type.Method" -> seconds after the state starts (player's table).
+        public static readonly Dictionary<string, float> AnimationEvents = new Dictionary<string, float>();
         public static Action<string> Output = Console.WriteLine;
         public static readonly List<string> Errors = new List<string>();
         public static bool QuitRequested { get; internal set; }
@@ -175,6 +178,13 @@ namespace UnityEngine
 
         // ---- inspector fields of placeholder components ----
         static readonly Type[] FAsset_Types = { typeof(AudioClip), typeof(Sprite), typeof(Texture2D), typeof(Material) };
+        static bool Prefab(Type t) { return t == typeof(GameObject) || (typeof(Component).IsAssignableFrom(t) && !typeof(Transform).IsAssignableFrom(t)); }
+        static Object Blank(Type t, string name)
+        {
+            if (!Prefab(t)) return Resources.Blank(t, name);
+            GameObject go = new GameObject(name, true, null, true);
+            return t == typeof(GameObject) ? go : go.GetComponent(t);
+        }
         static void FillInspector(Component c)
         {
             for (Type t = c.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
@@ -187,11 +197,11 @@ namespace UnityEngine
                     {
                         f.SetValue(c, Resources.Blank(ft, t.Name + "." + f.Name));
                     }
-                    else if (ft.IsArray && FAsset_Types.Contains(ft.GetElementType())
+                    else if (ft.IsArray && (FAsset_Types.Contains(ft.GetElementType()) || Prefab(ft.GetElementType()))
                         && InspectorArrays.TryGetValue(t.Name + "." + f.Name, out int n) && (f.GetValue(c) as Array)?.Length != n)
                     {
                         Array a = Array.CreateInstance(ft.GetElementType(), n);
-                        for (int i = 0; i < n; i++) a.SetValue(Resources.Blank(ft.GetElementType(), t.Name + "." + f.Name + i), i);
+                        for (int i = 0; i < n; i++) a.SetValue(Blank(ft.GetElementType(), t.Name + "." + f.Name + i), i);
                         f.SetValue(c, a);
                     }
                 }
@@ -293,7 +303,7 @@ namespace UnityEngine
                     if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     Type ft = f.FieldType;
                     bool plain = ft.IsValueType || ft == typeof(string) || typeof(Object).IsAssignableFrom(ft) || ft.IsArray;
-                    if (!plain || f.IsInitOnly || f.IsNotSerialized) continue;
+                    if (!plain || f.IsInitOnly || f.GetCustomAttribute<NonSerializedAttribute>() != null) continue;
                     object v = f.GetValue(src);
                     if (v is Object o && map.TryGetValue(o, out Object m)) v = m;
                     else if (v is Array arr)
@@ -419,6 +429,7 @@ namespace UnityEngine
             WWW.WaitPending();
             Resume(w => !(w is WaitForFixedUpdate) && !(w is WaitForEndOfFrame), false);
             Call("LateUpdate");
+            foreach (Animator a in AllComponents().OfType<Animator>().ToArray()) a.Tick(Time.deltaTime);
             AudioSource.Advance(Time.deltaTime);
             Resume(w => w is WaitForEndOfFrame, true);
             foreach (KeyValuePair<Object, float> kv in FDestroy_List.ToArray())

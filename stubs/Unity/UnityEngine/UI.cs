@@ -2,6 +2,7 @@
 // No layout or drawing maths: the console player prints the texts and buttons.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -131,6 +132,9 @@ namespace UnityEngine.UI
         string FText = string.Empty;
         public virtual string text { get { return FText; } set { FText = value ?? string.Empty; } }
         public int fontSize { get; set; } = 14;
+        // One em a character and one line a line: no font is loaded.
+        public float preferredWidth { get { return text.Split('\n').Max(l => l.Length) * fontSize; } }
+        public float preferredHeight { get { return text.Split('\n').Length * fontSize; } }
         public TextAnchor alignment { get; set; }
         public bool supportRichText { get; set; } = true;
     }
@@ -166,8 +170,15 @@ namespace UnityEngine.UI
         public void OnPointerClick(PointerEventData d) { if (isActiveAndEnabled && interactable) isOn = !isOn; }
     }
 
-    public class Slider : Selectable
+    public class Slider : Selectable, IDragHandler
     {
+        // Dragging the handle across the slider's width covers its whole range.
+        public void OnDrag(PointerEventData d)
+        {
+            if (!isActiveAndEnabled || !interactable) return;
+            float width = transform is RectTransform r && r.rect.width > 0 ? r.rect.width : 100f;
+            value += d.delta.x / width * (maxValue - minValue);
+        }
         public class SliderEvent : UnityEvent<float> { }
         float FValue;
         public SliderEvent onValueChanged { get; set; } = new SliderEvent();
