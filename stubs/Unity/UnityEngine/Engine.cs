@@ -61,17 +61,50 @@ namespace UnityEngine
         internal static void RequestScene(string name) { FPending_Scene = name; }
 
         // ---- hierarchy ----
-        internal static void AddRoot(GameObject go) { if (!FRoots.Contains(go)) FRoots.Add(go); }
-        internal static void RemoveRoot(GameObject go) { FRoots.Remove(go); }
+        internal static void AddRoot(GameObject go) { if (!FRoots.Contains(go)) FRoots.Add(go); Changed(); }
+        internal static void RemoveRoot(GameObject go) { FRoots.Remove(go); Changed(); }
 
-        static IEnumerable<GameObject> Walk(GameObject go)
+        static List<GameObject> Walk(GameObject go)
         {
-            yield return go;
-            foreach (Transform c in go.transform.FChildren.ToArray())
-                foreach (GameObject g in Walk(c.gameObject)) yield return g;
+            List<GameObject> list = new List<GameObject>();
+            Stack<Transform> todo = new Stack<Transform>();
+            todo.Push(go.transform);
+            while (todo.Count > 0)
+            {
+                Transform t = todo.Pop();
+                list.Add(t.gameObject);
+                for (int i = t.FChildren.Count - 1; i >= 0; i--) todo.Push(t.FChildren[i]);
+            }
+            return list;
         }
-        public static IEnumerable<GameObject> AllObjects() { return FRoots.ToArray().SelectMany(Walk); }
-        public static IEnumerable<Component> AllComponents() { return AllObjects().SelectMany(g => g.FComponents.ToArray()).Where(c => !c.FDestroyed); }
+
+        // The hierarchy and its components, listed again only after a change to either.
+        static int FVersion, FObjects_Version = -1, FComponents_Version = -1;
+        static GameObject[] FObjects;
+        static Component[] FComponents;
+        internal static void Changed() { FVersion++; }
+        public static GameObject[] AllObjects()
+        {
+            if (FObjects_Version != FVersion)
+            {
+                List<GameObject> all = new List<GameObject>();
+                foreach (GameObject r in FRoots.ToArray()) all.AddRange(Walk(r));
+                FObjects = all.ToArray();
+                FObjects_Version = FVersion;
+            }
+            return FObjects;
+        }
+        public static Component[] AllComponents()
+        {
+            if (FComponents_Version != FVersion)
+            {
+                List<Component> all = new List<Component>();
+                foreach (GameObject g in AllObjects()) foreach (Component c in g.FComponents) if (!c.FDestroyed) all.Add(c);
+                FComponents = all.ToArray();
+                FComponents_Version = FVersion;
+            }
+            return FComponents;
+        }
 
         public static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
@@ -126,7 +159,7 @@ namespace UnityEngine
 
         internal static void SendMessage(GameObject go, string method, object value, bool broadcast)
         {
-            IEnumerable<GameObject> targets = broadcast ? Walk(go) : new[] { go };
+            IEnumerable<GameObject> targets = broadcast ? Walk(go) : new List<GameObject> { go };
             foreach (GameObject g in targets.ToArray())
                 foreach (Component c in g.FComponents.ToArray())
                     if (c is MonoBehaviour && !c.FDestroyed && HasMethod(c, method)) Invoke(c, method, value);
@@ -140,6 +173,7 @@ namespace UnityEngine
 
         internal static void Added(Component c)
         {
+            Changed();
             if (c.FGameObject.FPlaceholder) FillInspector(c);
             if (c.FGameObject.activeInHierarchy) Activate(c);
         }
@@ -218,10 +252,11 @@ namespace UnityEngine
         internal static void DestroyNow(Object obj)
         {
             if (ReferenceEquals(obj, null) || obj.FDestroyed) return;
+            Changed();
             if (obj is GameObject go)
             {
                 bool active = go.activeInHierarchy;
-                foreach (GameObject g in Walk(go).Reverse().ToArray())
+                foreach (GameObject g in Enumerable.Reverse(Walk(go)).ToArray())
                 {
                     foreach (Component c in g.FComponents.ToArray()) DestroyComponent(c, active && g.activeInHierarchy);
                     g.FDestroyed = true;
@@ -259,6 +294,7 @@ namespace UnityEngine
             foreach (KeyValuePair<Object, Object> kv in map.ToArray())
                 if (kv.Key is Component sc && !(sc is Transform)) CopyFields(sc, (Component)kv.Value, map);
             if (position.HasValue) root.transform.position = position.Value;
+            Changed();
             if (root.activeInHierarchy) ActiveChanged(root, true);
             return original is Component oc ? map[oc] : root;
         }
@@ -398,14 +434,23 @@ namespace UnityEngine
         }
 
         // ---- the frame ----
-        static IEnumerable<MonoBehaviour> Behaviours()
+        // The scripts that have a message, listed again only after a change to the hierarchy or its components.
+        static int FWith_Version = -1;
+        static readonly Dictionary<string, MonoBehaviour[]> FWith = new Dictionary<string, MonoBehaviour[]>();
+        static MonoBehaviour[] With(string message)
         {
-            return AllObjects().Where(g => g.activeInHierarchy)
-                .SelectMany(g => g.FComponents.ToArray()).OfType<MonoBehaviour>().ToArray();
+            if (FWith_Version != FVersion) { FWith.Clear(); FWith_Version = FVersion; }
+            if (!FWith.TryGetValue(message, out MonoBehaviour[] list))
+            {
+                list = AllComponents().OfType<MonoBehaviour>().Where(b => HasMethod(b, message) || !b.FStarted).ToArray();
+                FWith[message] = list;
+            }
+            return list;
         }
+
         static void Call(string message)
         {
-            foreach (MonoBehaviour b in Behaviours())
+            foreach (MonoBehaviour b in With(message))
             {
                 if (b.FDestroyed || !b.isActiveAndEnabled) continue;
                 if (!b.FStarted)
@@ -414,7 +459,7 @@ namespace UnityEngine
                     if (HasMethod(b, "Start")) Invoke(b, "Start", null);
                     if (b.FDestroyed || !b.isActiveAndEnabled) continue;
                 }
-                if (message != null && HasMethod(b, message)) Invoke(b, message, null);
+                if (HasMethod(b, message)) Invoke(b, message, null);
             }
         }
 
@@ -429,7 +474,7 @@ namespace UnityEngine
             WWW.WaitPending();
             Resume(w => !(w is WaitForFixedUpdate) && !(w is WaitForEndOfFrame), false);
             Call("LateUpdate");
-            foreach (Animator a in AllComponents().OfType<Animator>().ToArray()) a.Tick(Time.deltaTime);
+            foreach (Component c in AllComponents()) if (c is Animator a) a.Tick(Time.deltaTime);
             AudioSource.Advance(Time.deltaTime);
             Resume(w => w is WaitForEndOfFrame, true);
             foreach (KeyValuePair<Object, float> kv in FDestroy_List.ToArray())

@@ -89,7 +89,7 @@ namespace UnityEngine
             FTransform = placeholder ? new RectTransform() : new Transform();
             FTransform.FGameObject = this;
             FComponents.Add(FTransform);
-            if (parent != null) { FTransform.FParent = parent; parent.FChildren.Add(FTransform); }
+            if (parent != null) { FTransform.FParent = parent; parent.FChildren.Add(FTransform); Engine.Changed(); }
             else if (!prefab) Engine.AddRoot(this);
         }
 
@@ -259,6 +259,7 @@ namespace UnityEngine
             if (FParent != null) FParent.FChildren.Remove(this); else Engine.RemoveRoot(FGameObject);
             FParent = p;
             if (p != null) p.FChildren.Add(this); else Engine.AddRoot(FGameObject);
+            Engine.Changed();
             if (worldPositionStays) position = world;
             bool now = FGameObject.activeInHierarchy;
             if (was != now) Engine.ActiveChanged(FGameObject, now);
@@ -300,6 +301,7 @@ namespace UnityEngine
             if (FParent == null) return;
             FParent.FChildren.Remove(this);
             FParent.FChildren.Insert(Math.Max(0, Math.Min(i, FParent.FChildren.Count)), this);
+            Engine.Changed();
         }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
         public void SetAsFirstSibling() { SetSiblingIndex(0); }

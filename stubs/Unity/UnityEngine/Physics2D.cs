@@ -55,11 +55,22 @@ namespace UnityEngine
 
         static bool Overlap(Rect a, Rect b) { return a.xMin < b.xMax && b.xMin < a.xMax && a.yMin < b.yMax && b.yMin < a.yMax; }
 
+        static Component[] FListed;
+        static Collider2D[] FColliders;
+        static Rigidbody2D[] FBodies;
+
         internal static void Step()
         {
-            Rigidbody2D[] bodies = Engine.AllComponents().OfType<Rigidbody2D>().Where(b => b.gameObject.activeInHierarchy).ToArray();
+            Component[] components = Engine.AllComponents();
+            if (components != FListed)
+            {
+                FListed = components;
+                FColliders = components.OfType<Collider2D>().ToArray();
+                FBodies = components.OfType<Rigidbody2D>().ToArray();
+            }
+            Rigidbody2D[] bodies = FBodies.Where(b => b.gameObject.activeInHierarchy).ToArray();
             if (bodies.Length == 0) { FTouching.Clear(); return; }
-            Collider2D[] all = Engine.AllComponents().OfType<Collider2D>().Where(c => c.isActiveAndEnabled).ToArray();
+            Collider2D[] all = FColliders.Where(c => c.isActiveAndEnabled).ToArray();
             float dt = Time.fixedDeltaTime;
             foreach (Rigidbody2D body in bodies)
             {
