@@ -2,6 +2,7 @@
 // (the manager and the singletons whose Instance is set only in Awake); the rest appears as placeholders on lookup.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static class Scenes
@@ -53,17 +54,59 @@ public static class Scenes
         { "TText_Anime_Image.OnAnime_Finish", 2f },
     };
 
+    // Parts of scene and prefab content that sit inside another part (shown and hidden with it): name -> holder's name.
+    static readonly Dictionary<string, string> Holders = new Dictionary<string, string>
+    {
+        { "Menu_Text5", "Menu_Button5" },
+        { "Menu_Text6", "Menu_Button6" },
+        { "Sub_Level_Button", "Admin_Level_Image" },
+        { "Add_Level_Button", "Admin_Level_Image" },
+        { "Status_None_Button", "Admin_Group" },
+        { "Status_Trigger_Button", "Admin_Group" },
+        { "Status_OK_Button", "Admin_Group" },
+        { "Status_Test_Button", "Admin_Group" },
+    };
+
+    // Scene content that no code finds by name (found by type, or only clicked): scene type -> (child, component) in it.
+    static readonly Dictionary<Type, (string, Type)[]> Contents = new Dictionary<Type, (string, Type)[]>
+    {
+        { typeof(TBigmap_Image), new[] { 2, 4, 6, 10, 12, 13, 14, 16, 17, 20, 22, 23, 25, 30, 32, 35, 40, 43, 44, 46, 47, 48, 49, 50, 51, 52 }
+            .Select(n => ("Map_Button" + n, typeof(TBigmap_Button))).ToArray() },
+        { typeof(TDungeons_Image), new[] { ("Dungeons_Image1", typeof(TDungeons_Image1)) } },
+    };
+
     public static void Install()
     {
         Engine.SceneBuilder = Build;
         foreach (KeyValuePair<string, int> kv in Arrays) Engine.InspectorArrays[kv.Key] = kv.Value;
+        foreach (KeyValuePair<string, string> kv in Holders) Engine.PlaceholderHolders[kv.Key] = kv.Value;
         foreach (KeyValuePair<string, float> kv in Animation_Events) Engine.AnimationEvents[kv.Key] = kv.Value;
     }
+
+    // Scene objects that sit inside another one (hidden with it): child type -> parent type.
+    static readonly Dictionary<Type, Type> Parents = new Dictionary<Type, Type>
+    {
+        { typeof(TTips_Items_Image), typeof(TTips_Plane) },
+        { typeof(TUsed_Items_Image), typeof(TUsed_Items_Plane) },
+        { typeof(TUsed_Items_Text_Image), typeof(TUsed_Items_Plane) },
+        { typeof(TStatus_Image), typeof(TUsed_Items_Plane) },
+        { typeof(TBigmap_Image), typeof(TUsed_Items_Plane) },
+        { typeof(TDungeons_Image), typeof(TUsed_Items_Plane) },
+    };
 
     static bool Build(string name)
     {
         if (!Table.TryGetValue(name, out Type[] roots)) return false;
-        foreach (Type t in roots) Engine.CreatePlaceholder(t.Name).AddComponent(t);
+        Dictionary<Type, GameObject> made = new Dictionary<Type, GameObject>();
+        foreach (Type t in roots)
+        {
+            GameObject go = Engine.CreatePlaceholder(t.Name);
+            if (Parents.TryGetValue(t, out Type p) && made.ContainsKey(p)) go.transform.SetParent(made[p].transform, false);
+            made[t] = go;
+            if (Contents.TryGetValue(t, out (string, Type)[] parts))
+                foreach ((string child, Type c) in parts) go.transform.Find(child).gameObject.AddComponent(c);
+            go.AddComponent(t);
+        }
         return true;
     }
 }

@@ -84,9 +84,10 @@ public class TPlayer : MonoBehaviour
 	private bool FWalk_Flag;
 	private bool FDie_Flag;
 
+	//* 文字面板（對話、選單）蓋住操作面板時也不能走
 	private void Update_Control()
 	{
-		FPlayerMovement.enabled = FControl_Flag && !FMoveTo_Flag && !FDie_Flag;
+		FPlayerMovement.enabled = FControl_Flag && !FMoveTo_Flag && !FDie_Flag && !( TText_Plane.Instance != null && TText_Plane.Instance.gameObject.activeSelf );
 		if( !FPlayerMovement.enabled ){ FRigidbody.velocity = Vector2.zero; }
 	}
 
@@ -167,6 +168,7 @@ public class TPlayer : MonoBehaviour
 
 	void Update()
 	{
+		Update_Control();
 		if( FMoveTo_Flag ){
 			Vector3 _vec = FMoveTo_Position - transform.position;
 			float _step = TActor.Walk_Speed * Time.deltaTime;

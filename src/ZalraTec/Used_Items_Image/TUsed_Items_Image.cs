@@ -863,7 +863,7 @@ public class TUsed_Items_Image : MonoBehaviour, IEnhancedScrollerDelegate
     }
     public void OnClick_Used_Item(object _item)
     {
-        if (FPre_Selected_Used_Item == _item)
+        if (FPre_Selected_Used_Item == _item && _item is TUsed_Item)
         {
             FSelected_Used_Item = _item;
 

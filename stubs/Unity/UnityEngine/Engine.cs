@@ -25,6 +25,8 @@ namespace UnityEngine
         public static readonly Dictionary<string, int> InspectorArrays = new Dictionary<string, int>();
         // Animation events of the missing clips, "Type.Method" -> seconds after the state starts (player's table).
         public static readonly Dictionary<string, float> AnimationEvents = new Dictionary<string, float>();
+        // Parts of unwritten content that sit inside another part, "Name" -> name of the part holding it (player's table).
+        public static readonly Dictionary<string, string> PlaceholderHolders = new Dictionary<string, string>();
         public static Action<string> Output = Console.WriteLine;
         public static readonly List<string> Errors = new List<string>();
         public static bool QuitRequested { get; internal set; }
@@ -46,7 +48,7 @@ namespace UnityEngine
             foreach (GameObject go in FRoots.ToArray()) DestroyNow(go);
             FRoots.Clear(); FCoroutines.Clear(); FDestroy_List.Clear();
             FPending_Scene = null; SceneName = string.Empty; QuitRequested = false; Errors.Clear();
-            Time.Reset(); Input.Reset(); Resources.Reset();
+            Time.Reset(); Input.Reset(); Resources.Reset(); Random.InitState(1);
         }
 
         // A scene root or other object of scene content that was not written (see README: placeholders).
@@ -106,7 +108,17 @@ namespace UnityEngine
             return FComponents;
         }
 
-        public static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+        public static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name + Rank(t); }
+
+        // Copies of one prefab under one parent (the rows of a list) share a name: paths tell them apart by rank,
+        // Name(Clone), Name(Clone)[1], Name(Clone)[2]...
+        static string Rank(Transform t)
+        {
+            if (!t.name.EndsWith("(Clone)")) return string.Empty;
+            int rank = 0;
+            foreach (Transform s in t.parent.FChildren) { if (s == t) break; if (s.name == t.name) rank++; }
+            return rank == 0 ? string.Empty : "[" + rank + "]";
+        }
 
         internal static GameObject FindGameObject(string name)
         {
@@ -408,6 +420,8 @@ namespace UnityEngine
                 if (y is IEnumerator nested) { co.Stack.Push(nested); continue; }
                 co.Waiting = y;
                 if (y is WaitForSeconds w) co.Until = Time.time + w.Seconds;
+                // As Unity, a coroutine is resumed after those that yielded before it.
+                if (FCoroutines.Remove(co)) FCoroutines.Add(co);
                 return;
             }
         }
@@ -456,12 +470,16 @@ namespace UnityEngine
                 if (!b.FStarted)
                 {
                     b.FStarted = true;
+                    FWith.Remove(message); // listed again without those started
                     if (HasMethod(b, "Start")) Invoke(b, "Start", null);
                     if (b.FDestroyed || !b.isActiveAndEnabled) continue;
                 }
                 if (HasMethod(b, message)) Invoke(b, message, null);
             }
         }
+
+        static Component[] FAnimators_Of;
+        static Animator[] FAnimators;
 
         public static void Step()
         {
@@ -474,7 +492,8 @@ namespace UnityEngine
             WWW.WaitPending();
             Resume(w => !(w is WaitForFixedUpdate) && !(w is WaitForEndOfFrame), false);
             Call("LateUpdate");
-            foreach (Component c in AllComponents()) if (c is Animator a) a.Tick(Time.deltaTime);
+            if (FAnimators_Of != AllComponents()) { FAnimators_Of = AllComponents(); FAnimators = FAnimators_Of.OfType<Animator>().ToArray(); }
+            foreach (Animator a in FAnimators) a.Tick(Time.deltaTime);
             AudioSource.Advance(Time.deltaTime);
             Resume(w => w is WaitForEndOfFrame, true);
             foreach (KeyValuePair<Object, float> kv in FDestroy_List.ToArray())
@@ -488,6 +507,7 @@ namespace UnityEngine
                 FPending_Scene = null;
                 LoadSceneNow(s);
             }
+            PlayerPrefs.Flush();
         }
 
         // Runs frames for the given simulated seconds (at least one frame).

@@ -138,12 +138,15 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             foreach (Component c in FComponents) if (type.IsInstanceOfType(c) && !c.FDestroyed) return c;
-            if (FPlaceholder && !type.IsAbstract && !type.IsInterface && typeof(Component).IsAssignableFrom(type))
+            // Unwritten content plays one part: an object that holds one of the game's scripts gets no other by lookup.
+            if (FPlaceholder && !type.IsAbstract && !type.IsInterface && typeof(Component).IsAssignableFrom(type)
+                && !(GameScript(type) && FComponents.Any(c => GameScript(c.GetType()))))
             {
                 return AddComponent(type);
             }
             return null;
         }
+        static bool GameScript(Type t) { return typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != typeof(GameObject).Assembly; }
         internal T FindComponent<T>() where T : class
         {
             foreach (Component c in FComponents) if (c is T t && !c.FDestroyed) return t;
@@ -317,7 +320,8 @@ namespace UnityEngine
                 if (next == null)
                 {
                     if (!t.FGameObject.FPlaceholder) return null;
-                    next = new GameObject(part, true, t).transform;
+                    Transform holder = Engine.PlaceholderHolders.TryGetValue(part, out string h) && t.name != h ? t.Find(h) : t;
+                    next = new GameObject(part, true, holder).transform;
                 }
                 t = next;
             }

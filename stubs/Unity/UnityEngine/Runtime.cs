@@ -142,14 +142,17 @@ namespace UnityEngine
                 return FValues;
             }
         }
-        static void Set(string key, object v) { Values[key] = JsonSerializer.SerializeToElement(v); Save(); }
+        // Written to the file at the end of the frame (and before a restart), as Unity keeps them in memory till then.
+        static bool FDirty;
+        static void Set(string key, object v) { Values[key] = JsonSerializer.SerializeToElement(v); FDirty = true; }
+        internal static void Flush() { if (FDirty && FPath == PrefsPath) Save(); FDirty = false; }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
-        public static void Save() { File.WriteAllText(FPath, JsonSerializer.Serialize(FValues)); }
+        public static void Save() { File.WriteAllText(FPath, JsonSerializer.Serialize(FValues)); FDirty = false; }
         // Drops what is in memory, so the next read comes from the file (a restart).
-        public static void Reload() { FValues = null; }
+        public static void Reload() { Flush(); FValues = null; }
 
         public static int GetInt(string key, int def = 0)
         {

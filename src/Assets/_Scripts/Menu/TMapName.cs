@@ -51,6 +51,7 @@ public class TMapName : MonoBehaviour
         float _h = MapName_Text.preferredHeight;
         MapName_Image.rectTransform.sizeDelta = new Vector2(_w, _h) + new Vector2(32, 32);
         gameObject.SetActive(true);
+        StopAllCoroutines();
         StartCoroutine(OnCoroutine_Show());
     }
 

@@ -47,7 +47,7 @@ public class TAdmin_LoadSave_CellView : EnhancedScrollerCellView
 
     private void Awake()
     {
-        cellIdentifier = "TAdmin_Enemy_CellView";
+        cellIdentifier = "TAdmin_LoadSave_CellView";
 
         // Text.
         Index_Text = THelper.GetChild_Component<Text>(gameObject, "Index_Text", true);
