@@ -21,7 +21,8 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction a) { FList.Add(a); }
         public void RemoveListener(UnityAction a) { FList.Remove(a); }
         public void RemoveAllListeners() { FList.Clear(); }
-        public void Invoke() { foreach (UnityAction a in FList.ToArray()) a(); }
+        // As Unity, a listener that throws is logged and the others still run.
+        public void Invoke() { foreach (UnityAction a in FList.ToArray()) try { a(); } catch (Exception e) { Debug.LogException(e); } }
         public override int GetListenerCount() { return FList.Count; }
     }
     public class UnityEvent<T0> : UnityEventBase
@@ -30,7 +31,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> a) { FList.Add(a); }
         public void RemoveListener(UnityAction<T0> a) { FList.Remove(a); }
         public void RemoveAllListeners() { FList.Clear(); }
-        public void Invoke(T0 v) { foreach (UnityAction<T0> a in FList.ToArray()) a(v); }
+        public void Invoke(T0 v) { foreach (UnityAction<T0> a in FList.ToArray()) try { a(v); } catch (Exception e) { Debug.LogException(e); } }
         public override int GetListenerCount() { return FList.Count; }
     }
 }
