@@ -410,6 +410,9 @@ public class TFights_Manger : MonoBehaviour {
 		yield return new WaitForSeconds(1.5f);
 
 		if (FGameOver_Flag) {
+			//* 與地圖上的遊戲結束相同：解毒（重試讀取存檔時不會再顯示中毒）
+			TBlood_Image.Instance.Hiden(false);
+			_gd.Poisoning = 0;
 			TGameOver_Image.Instance.Show();
 		} else {
 			if (_gd.HP < 1) {
