@@ -96,6 +96,15 @@ namespace UnityEngine
             }
             return FObjects;
         }
+        // The live components of a type, listed again only after a change.
+        static int FTyped_Version = -1;
+        static readonly Dictionary<Type, Array> FTyped = new Dictionary<Type, Array>();
+        internal static T[] Components<T>()
+        {
+            if (FTyped_Version != FVersion) { FTyped.Clear(); FTyped_Version = FVersion; }
+            if (!FTyped.TryGetValue(typeof(T), out Array list)) FTyped[typeof(T)] = list = AllComponents().OfType<T>().ToArray();
+            return (T[])list;
+        }
         public static Component[] AllComponents()
         {
             if (FComponents_Version != FVersion)
@@ -162,12 +171,12 @@ namespace UnityEngine
             {
                 object[] args = m.GetParameters().Length == 0 ? null : new[] { arg };
                 object r = m.Invoke(c, args);
-                if (r is IEnumerator ie && c is MonoBehaviour mb && name != "StartCoroutine" && m.ReturnType == typeof(IEnumerator) && Message(name)) StartCoroutine(mb, ie);
+                // As Unity, a Start declared as IEnumerator runs as a coroutine.
+                if (name == "Start" && r is IEnumerator ie && c is MonoBehaviour mb) StartCoroutine(mb, ie);
                 return r;
             }
             catch (Exception e) { Error(c.GetType().Name + "." + name, e); return null; }
         }
-        static bool Message(string name) { return name == "Start"; }
 
         internal static void SendMessage(GameObject go, string method, object value, bool broadcast)
         {
@@ -317,12 +326,6 @@ namespace UnityEngine
             go.FActive = src.FActive; go.tag = src.tag; go.layer = src.layer;
             map[src] = go;
             Transform st = src.transform;
-            if (st is RectTransform sr && !(go.transform is RectTransform))
-            {
-                RectTransform r = new RectTransform(); r.FParent = go.transform.FParent;
-                if (r.FParent != null) r.FParent.FChildren[r.FParent.FChildren.IndexOf(go.transform)] = r;
-                go.ReplaceTransform(r);
-            }
             if (st is RectTransform a && go.transform is RectTransform b)
             {
                 b.sizeDelta = a.sizeDelta; b.anchorMin = a.anchorMin; b.anchorMax = a.anchorMax; b.pivot = a.pivot;
@@ -478,8 +481,6 @@ namespace UnityEngine
             }
         }
 
-        static Component[] FAnimators_Of;
-        static Animator[] FAnimators;
 
         public static void Step()
         {
@@ -492,8 +493,7 @@ namespace UnityEngine
             WWW.WaitPending();
             Resume(w => !(w is WaitForFixedUpdate) && !(w is WaitForEndOfFrame), false);
             Call("LateUpdate");
-            if (FAnimators_Of != AllComponents()) { FAnimators_Of = AllComponents(); FAnimators = FAnimators_Of.OfType<Animator>().ToArray(); }
-            foreach (Animator a in FAnimators) a.Tick(Time.deltaTime);
+            foreach (Animator a in Components<Animator>()) a.Tick(Time.deltaTime);
             AudioSource.Advance(Time.deltaTime);
             Resume(w => w is WaitForEndOfFrame, true);
             foreach (KeyValuePair<Object, float> kv in FDestroy_List.ToArray())

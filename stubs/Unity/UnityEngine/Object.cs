@@ -95,7 +95,6 @@ namespace UnityEngine
 
         internal bool IsPrefab { get { Transform t = FTransform; while (t.parent != null) t = t.parent; return t.gameObject.FPrefab; } }
         public Transform transform { get { return FTransform; } }
-        internal void ReplaceTransform(Transform t) { FComponents[0] = t; FTransform = t; t.FGameObject = this; }
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return FActive; } }
         public bool activeInHierarchy

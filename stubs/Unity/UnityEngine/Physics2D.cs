@@ -55,29 +55,19 @@ namespace UnityEngine
 
         static bool Overlap(Rect a, Rect b) { return a.xMin < b.xMax && b.xMin < a.xMax && a.yMin < b.yMax && b.yMin < a.yMax; }
 
-        static Component[] FListed;
-        static Collider2D[] FColliders;
-        static Rigidbody2D[] FBodies;
-
         internal static void Step()
         {
-            Component[] components = Engine.AllComponents();
-            if (components != FListed)
-            {
-                FListed = components;
-                FColliders = components.OfType<Collider2D>().ToArray();
-                FBodies = components.OfType<Rigidbody2D>().ToArray();
-            }
-            Rigidbody2D[] bodies = FBodies.Where(b => b.gameObject.activeInHierarchy).ToArray();
+            Rigidbody2D[] bodies = Engine.Components<Rigidbody2D>().Where(b => b.gameObject.activeInHierarchy).ToArray();
             if (bodies.Length == 0) { FTouching.Clear(); return; }
-            Collider2D[] all = FColliders.Where(c => c.isActiveAndEnabled).ToArray();
+            Collider2D[] all = Engine.Components<Collider2D>().Where(c => c.isActiveAndEnabled).ToArray();
+            Dictionary<Collider2D, Rigidbody2D> owner = all.ToDictionary(c => c, c => c.attachedRigidbody);
             float dt = Time.fixedDeltaTime;
             foreach (Rigidbody2D body in bodies)
             {
                 Collider2D[] own = body.GetComponentsInChildren<Collider2D>().Where(c => c.enabled && !c.isTrigger).ToArray();
                 Vector2 v = body.velocity * dt;
                 if (v == Vector2.zero) continue;
-                Collider2D[] solid = all.Where(c => !c.isTrigger && c.attachedRigidbody != body).ToArray();
+                Collider2D[] solid = all.Where(c => !c.isTrigger && owner[c] != body).ToArray();
                 Vector3 p = body.transform.position;
                 if (!Blocked(own, solid, new Vector2(v.x, 0))) p.x += v.x;
                 body.transform.position = p;
@@ -92,7 +82,7 @@ namespace UnityEngine
                     Rect ra = a.WorldRect(Vector2.zero);
                     foreach (Collider2D b in all)
                     {
-                        if (b.attachedRigidbody == body || !(a.isTrigger || b.isTrigger)) continue;
+                        if (owner[b] == body || !(a.isTrigger || b.isTrigger)) continue;
                         if (Overlap(ra, b.WorldRect(Vector2.zero))) now.Add((a, b));
                     }
                 }
