@@ -6,7 +6,7 @@ using Xunit;
 public class MapTests
 {
     // A saved game in slot 0 (the opening event over) on map MAP at (X, Y) facing DIR, entered as LoadGame enters a slot.
-    static Game Saved(int map, float x, float y, int dir, Action<TGameData> more = null)
+    internal static Game Saved(int map, float x, float y, int dir, Action<TGameData> more = null)
     {
         Game game = new Game("LoadGame");
         TGameData data = TGameData.Instance;

@@ -1,5 +1,6 @@
 // Issue 7: the map's menus and shops: character menu, NPC shops, item shop, tips, options, big and dungeon maps,
 // admin pages. Rows of a list share a name; the player tells them apart by rank: Row, Row[1], Row[2]...
+using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -268,17 +269,16 @@ public class MenuTests
         data.Set_Maps_Flag(10, true);
         data.Set_Events_Flag(0, 1);         // the opening talk is over (else it starts again on arriving in map 2)
 
-        // Dungeon map (item 20): a wall is refused, a floor teleports for 50 MP. The map's click handler picks the tile
-        // (the player clicks only where the mouse is).
+        // Dungeon map (item 20): a wall is refused, a floor teleports for 50 MP. A click on the 2048-pixel map, 16 a tile.
         game.Do("click Menu_Button");
         Choose(game, "Used_Item_CellView(Clone)[2]");
         Assert.True(Game.Active("TDungeons_Image"));
         Vector3 at = TPlayer.Instance.Position;
         int x = Mathf.RoundToInt(at.x / 0.32f), y = 128 - Mathf.RoundToInt(at.y / 0.32f);
         int wall = Enumerable.Range(0, 128).First(i => TMapCells.Instance.Check_Search_Collider2D(TMapCells.Instance.MapCell_Tbl[x, i].GetComponent<TMapCell>().SprNo));
-        TDungeons_Image.Instance.OnClick_Target((x + 0.5f) * 16, (128 - wall - 0.5f) * 16);
+        game.Do(FormattableString.Invariant($"click Dungeons_Image1 {(x + 0.5f) * 16 - 1024} {(128 - wall - 0.5f) * 16 - 1024}"));
         Assert.False(Game.Find("TDungeons_Image/Target_Button").GetComponent<Button>().interactable);
-        TDungeons_Image.Instance.OnClick_Target((x + 0.5f) * 16, (128 - y - 0.5f) * 16);   // where the hero stands
+        game.Do(FormattableString.Invariant($"click Dungeons_Image1 {(x + 0.5f) * 16 - 1024} {(128 - y - 0.5f) * 16 - 1024}"));   // where the hero stands
         int mp = data.MP;
         game.Do("click Target_Button");
         Assert.True(game.Until(() => !Shown(TDungeons_Image.Instance), 5));

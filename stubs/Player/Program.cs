@@ -1,5 +1,5 @@
 // The console player: loads a scene by name (default Title), runs frames, reads typed commands and prints the
-// screen as text. Commands: show, click NAME, tap, key NAME, hold NAME SECONDS, type NAME TEXT, drag NAME X Y,
+// screen as text. Commands: show, click NAME [X Y], tap, key NAME, hold NAME SECONDS, type NAME TEXT, drag NAME X Y,
 // wait SECONDS, quit.
 using System;
 using System.Collections.Generic;
@@ -91,16 +91,26 @@ public static class Player
         return string.Join(Environment.NewLine, lines);
     }
 
-    // Presses an active, interactable button or pointer-click handler found by object name or path.
+    // Presses an active, interactable button or pointer-click handler found by object name or path; "NAME X Y"
+    // presses it at X, Y from its centre.
     public static string Click(string name)
     {
+        string[] w = name.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        Vector2 at = Input.mousePosition;
+        if (w.Length == 3)
+        {
+            name = w[0];
+            at = new Vector2(Screen.width / 2f + Seconds(w[1]), Screen.height / 2f + Seconds(w[2]));
+        }
         foreach (GameObject g in Active().Where(g => Named(g, name)))
         {
             Button b = g.GetComponents<Button>().FirstOrDefault();
             if (b != null && !(b.enabled && b.interactable)) continue;
             IPointerClickHandler[] handlers = g.GetComponents<IPointerClickHandler>();
             if (handlers.Length == 0) continue;
-            PointerEventData e = new PointerEventData { position = Input.mousePosition, pointerPress = g };
+            Vector2 point = at;
+            if (w.Length == 3) point += (Vector2)g.transform.position;
+            PointerEventData e = new PointerEventData { position = point, pointerPress = g };
             foreach (IPointerClickHandler h in handlers) h.OnPointerClick(e);
             return null;
         }
@@ -121,8 +131,12 @@ public static class Player
     {
         GameObject g = Active().FirstOrDefault(o => Named(o, name) && o.GetComponents<IDragHandler>().Length > 0);
         if (g == null) return "nothing to drag: " + name;
+        // The pointer is pressed on the object and moves by X, Y.
+        Input.mousePosition = new Vector3(Screen.width / 2f, Screen.height / 2f, 0) + g.transform.position;
         PointerEventData e = new PointerEventData { position = Input.mousePosition, delta = new Vector2(x, y), pointerPress = g };
         foreach (IBeginDragHandler h in g.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(e);
+        Input.mousePosition += new Vector3(x, y, 0);
+        e.position = Input.mousePosition;
         foreach (IDragHandler h in g.GetComponents<IDragHandler>()) h.OnDrag(e);
         foreach (IEndDragHandler h in g.GetComponents<IEndDragHandler>()) h.OnEndDrag(e);
         return null;

@@ -67,6 +67,21 @@ public static class Scenes
         { "Status_Test_Button", "Admin_Group" },
     };
 
+    // Where parts of unwritten content sit and their size, where the code reads them: the dungeon map's click area
+    // (2048 x 2048, OnClick_Target) and the three places of the moon-sun-time window, where its stones start unturned.
+    static readonly Dictionary<string, Rect> Layout = new Dictionary<string, Rect>
+    {
+        { "Dungeons_Image1", new Rect(0, 0, 2048, 2048) },
+        { "Moon_Image", Place(0) },
+        { "Sun_Image", Place(1) },
+        { "Time_Image", Place(2) },
+    };
+    static Rect Place(int n)
+    {
+        float a = 0.50265485f + n * Mathf.PI * 2f / 3f;
+        return new Rect(200f * Mathf.Cos(a), 200f * Mathf.Sin(a), 100, 100);
+    }
+
     // Scene content that no code finds by name (found by type, or only clicked): scene type -> (child, component) in it.
     static readonly Dictionary<Type, (string, Type)[]> Contents = new Dictionary<Type, (string, Type)[]>
     {
@@ -80,6 +95,7 @@ public static class Scenes
         Engine.SceneBuilder = Build;
         foreach (KeyValuePair<string, int> kv in Arrays) Engine.InspectorArrays[kv.Key] = kv.Value;
         foreach (KeyValuePair<string, string> kv in Holders) Engine.PlaceholderHolders[kv.Key] = kv.Value;
+        foreach (KeyValuePair<string, Rect> kv in Layout) Engine.PlaceholderLayout[kv.Key] = kv.Value;
         foreach (KeyValuePair<string, float> kv in Animation_Events) Engine.AnimationEvents[kv.Key] = kv.Value;
     }
 

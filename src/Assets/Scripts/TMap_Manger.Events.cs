@@ -61,7 +61,7 @@ public partial class TMap_Manger : MonoBehaviour
     {
         switch (FActor.Id)
         {
-            case 2: // 博士：事件 35 之後、遺稿一與遺稿二都到手 (旗標 38 = -1) 時是事件 38
+            case 2: // 鑄劍師：事件 35 之後、遺稿上下卷都到手 (旗標 38 = -1) 時是事件 38；他站在草地 (區域) 裡
                 if (TGameData.Instance.Get_Events_Flag(38) == -1)
                 {
                     StartCoroutine(OnCoroutine_Disp_Event38());
@@ -191,11 +191,23 @@ public partial class TMap_Manger : MonoBehaviour
         yield return StartCoroutine(OnCoroutine_Find_Item(0, false, 28));
     }
 
-    //* Map39 的太極：踏上一個太極圖，傳送到另一個 (1 ↔ 2)
+    //* Map39 的太極：踏上一個太極圖，把三件寶物 (道具 27、28、29) 放回日月時的位置，才傳送到另一個 (1 ↔ 2)
     IEnumerator OnCoroutine_Disp_Map39_TaiChi()
     {
         TMapArea _to = TMapAreas.Instance.Get_MapArea(FMapArea.Id == 1 ? 2 : 1);
         TControl_Plane.Instance.Hiden();
+
+        TMoonSunTime_Window.Instance.Show();
+        while (TMoonSunTime_Window.Instance.gameObject.activeSelf)
+        {
+            yield return null;
+        }
+        if (TMoonSunTime_Window.Instance.Input_Status <= 0)
+        {
+            TControl_Plane.Instance.Show();
+            yield break;
+        }
+
         Disp_Map_FX(20, TPlayer.Instance.transform);
         yield return new WaitForSeconds(0.5f);
 

@@ -27,6 +27,8 @@ namespace UnityEngine
         public static readonly Dictionary<string, float> AnimationEvents = new Dictionary<string, float>();
         // Parts of unwritten content that sit inside another part, "Name" -> name of the part holding it (player's table).
         public static readonly Dictionary<string, string> PlaceholderHolders = new Dictionary<string, string>();
+        // Where placeholder content sits in its parent and its size: name -> rect (position, size).
+        public static readonly Dictionary<string, Rect> PlaceholderLayout = new Dictionary<string, Rect>();
         public static Action<string> Output = Console.WriteLine;
         public static readonly List<string> Errors = new List<string>();
         public static bool QuitRequested { get; internal set; }

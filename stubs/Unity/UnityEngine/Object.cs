@@ -321,6 +321,12 @@ namespace UnityEngine
                     if (!t.FGameObject.FPlaceholder) return null;
                     Transform holder = Engine.PlaceholderHolders.TryGetValue(part, out string h) && t.name != h ? t.Find(h) : t;
                     next = new GameObject(part, true, holder).transform;
+                    if (Engine.PlaceholderLayout.TryGetValue(part, out Rect r))
+                    {
+                        RectTransform rt = next.GetComponent<RectTransform>();
+                        rt.anchoredPosition = r.position;
+                        rt.sizeDelta = r.size;
+                    }
                 }
                 t = next;
             }
