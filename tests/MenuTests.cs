@@ -261,13 +261,9 @@ public class MenuTests
     [Fact]
     public void The_big_map_shows_visited_regions_and_warps_and_the_dungeon_map_escapes_and_teleports()
     {
-        using Game game = New_Game();
+        // On map 13, whose door the dungeon map marks.
+        using Game game = MapTests.Saved(13, 14.08f, 14.08f, 0, d => { d.Add_Item_CC(7, 1); d.Add_Item_CC(20, 1); d.Add_Item_CC(9, 1); d.Set_Maps_Flag(2, true); d.Set_Maps_Flag(10, true); });
         TGameData data = TGameData.Instance;
-        data.Add_Item_CC(7, 1);
-        data.Add_Item_CC(20, 1);
-        data.Add_Item_CC(9, 1);
-        data.Set_Maps_Flag(10, true);
-        data.Set_Events_Flag(0, 1);         // the opening talk is over (else it starts again on arriving in map 2)
 
         // Dungeon map (item 20): a wall is refused, a floor teleports for 50 MP. A click on the 2048-pixel map, 16 a tile.
         game.Do("click Menu_Button");

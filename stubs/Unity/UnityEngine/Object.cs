@@ -93,6 +93,18 @@ namespace UnityEngine
             else if (!prefab) Engine.AddRoot(this);
         }
 
+        // A UI graphic needs a RectTransform: the plain Transform gives way to one in the same place.
+        void ToRectTransform()
+        {
+            Transform old = FTransform;
+            RectTransform rt = new RectTransform { FGameObject = this, FParent = old.FParent, localPosition = old.localPosition, localRotation = old.localRotation, localScale = old.localScale };
+            rt.FChildren.AddRange(old.FChildren);
+            foreach (Transform child in rt.FChildren) child.FParent = rt;
+            if (old.FParent != null) old.FParent.FChildren[old.FParent.FChildren.IndexOf(old)] = rt;
+            FComponents[FComponents.IndexOf(old)] = rt;
+            FTransform = rt;
+        }
+
         internal bool IsPrefab { get { Transform t = FTransform; while (t.parent != null) t = t.parent; return t.gameObject.FPrefab; } }
         public Transform transform { get { return FTransform; } }
         public GameObject gameObject { get { return this; } }
@@ -127,6 +139,7 @@ namespace UnityEngine
         {
             Component c = (Component)Activator.CreateInstance(type, true);
             if (c is Transform) return c;
+            if (c is UI.Graphic && !(FTransform is RectTransform)) ToRectTransform();
             c.FGameObject = this;
             FComponents.Add(c);
             Engine.Added(c);
