@@ -102,12 +102,14 @@ public class EventTests
     }
 
     [Fact]
-    public void A_maze_area_gives_its_stone_once_and_the_well_its_ring_once()
+    public void A_maze_area_gives_its_stone_once_and_the_third_stone_after_event_40_opens_event_44()
     {
-        using Game game = MapTests.Saved(7, 27.21f, 30.77f, 2);
+        using Game game = MapTests.Saved(7, 27.21f, 30.77f, 2, d => { d.Set_Events_Flag(40, 1); d.Set_Item_CC(14, 1); d.Set_Item_CC(16, 1); });
         game.Do("hold RightArrow 0.5");
         Assert.True(Play(game));
         Assert.Equal(1, (int)Data.Get_Item_CC(15));
+        Assert.Equal(1, Data.Get_Events_Flag(42));
+        Assert.Equal(-1, Data.Get_Events_Flag(44));
         game.Do("hold LeftArrow 0.5");
         game.Do("hold RightArrow 0.5");
         Assert.True(Play(game));
@@ -139,15 +141,18 @@ public class EventTests
     }
 
     [Fact]
-    public void The_odd_ground_plays_its_music_and_speaks_the_first_time_and_leaving_it_brings_the_map_music_back()
+    public void The_odd_ground_plays_its_music_and_speaks_the_first_time_and_leaving_it_brings_the_map_music_back_for_the_trip()
     {
         using Game game = MapTests.Saved(40, 20.88f, 4.64f, 0, d => d.Set_Events_Flag(55, -1));
         game.Do("hold UpArrow 0.6");
         Assert.True(game.Until(() => Game.Active("TText_Plane"), 3));
         Assert.True(Play(game));
         Assert.Equal(1, Data.Get_Events_Flag(55));
+        string map_music = "bgm/map" + TMap_Manger.Instance.Map_Data.Bgm_No;
         game.Do("hold DownArrow 1");
-        Assert.Equal("bgm/map" + TMap_Manger.Instance.Map_Data.Bgm_No, MusicManager.currentClip.name);
+        Assert.Equal(map_music, MusicManager.currentClip.name);
+        game.Do("hold UpArrow 1");                          // not again until the world map
+        Assert.Equal(map_music, MusicManager.currentClip.name);
     }
 
     [Fact]

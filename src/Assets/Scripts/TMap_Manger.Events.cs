@@ -176,10 +176,11 @@ public partial class TMap_Manger : MonoBehaviour
         yield return StartCoroutine(OnCoroutine_Find_Item(28, _find, 28));
     }
 
-    //* 壽光洞內的湖：湖裡的東西 (道具 28)
+    //* 壽光洞內的湖：湖裡的東西 (道具 28，井裡還沒找到時)
     IEnumerator OnCoroutine_Disp_Item28_Lake()
     {
-        bool _find = !TGameData.Instance.Map12_Lake_Flag;
+        bool _find = !TGameData.Instance.Get_Item28_Flag;
+        TGameData.Instance.Get_Item28_Flag = true;
         TGameData.Instance.Map12_Lake_Flag = true;
         yield return StartCoroutine(OnCoroutine_Find_Item(28, _find, 28));
     }
@@ -260,10 +261,11 @@ public partial class TMap_Manger : MonoBehaviour
         }
     }
 
-    //* 離開奇遇區域：恢復地圖音樂
+    //* 離開奇遇區域：恢復地圖音樂；回到大地圖以前不再發生
     IEnumerator OnCoroutine_Disp_Event55_Exit()
     {
         PlayBgm(0.5f);
+        FEvent55_Flag = true;
         yield break;
     }
 
@@ -290,6 +292,27 @@ public partial class TMap_Manger : MonoBehaviour
         while (_ins.Wait_Text_Flag)
         {
             yield return null;
+        }
+
+        // 三石 (14~16，事件 41~43) 與三件寶物 (27~29，事件 32~34)：同寶箱裡找到時 (OnCoroutine_Open_Treasure)
+        if (_find)
+        {
+            int _first = _item_no >= 27 ? 27 : 14;
+            int _event_no = _item_no - _first + (_first == 27 ? 32 : 41);
+            int _cc = 0;
+            for (int i = _first; i < _first + 3; i++)
+            {
+                if (TGameData.Instance.Get_Item_CC(i) > 0) _cc += 1;
+            }
+            _ins.Display_Event_Text(_event_no, 1, TGameData.Instance.Player_Name);
+            while (_ins.Wait_Text_Flag) yield return null;
+            if (TGameData.Instance.Get_Events_Flag(_first == 27 ? 31 : 40) == 1)
+            {
+                _ins.Display_Event_Text(_event_no, _cc + 1, TGameData.Instance.Player_Name);
+                while (_ins.Wait_Text_Flag) yield return null;
+                if (_first == 14 && _cc == 3) TGameData.Instance.Set_Events_Flag(44, -1);
+                TGameData.Instance.Set_Events_Flag(_event_no, 1);
+            }
         }
 
         _ins.Hiden(true);
