@@ -294,29 +294,36 @@ public partial class TMap_Manger : MonoBehaviour
             yield return null;
         }
 
-        // 三石 (14~16，事件 41~43) 與三件寶物 (27~29，事件 32~34)：同寶箱裡找到時 (OnCoroutine_Open_Treasure)
-        if (_find)
+        if (_find && _item_no >= 14)
         {
-            int _first = _item_no >= 27 ? 27 : 14;
-            int _event_no = _item_no - _first + (_first == 27 ? 32 : 41);
-            int _cc = 0;
-            for (int i = _first; i < _first + 3; i++)
-            {
-                if (TGameData.Instance.Get_Item_CC(i) > 0) _cc += 1;
-            }
-            _ins.Display_Event_Text(_event_no, 1, TGameData.Instance.Player_Name);
-            while (_ins.Wait_Text_Flag) yield return null;
-            if (TGameData.Instance.Get_Events_Flag(_first == 27 ? 31 : 40) == 1)
-            {
-                _ins.Display_Event_Text(_event_no, _cc + 1, TGameData.Instance.Player_Name);
-                while (_ins.Wait_Text_Flag) yield return null;
-                if (_first == 14 && _cc == 3) TGameData.Instance.Set_Events_Flag(44, -1);
-                TGameData.Instance.Set_Events_Flag(_event_no, 1);
-            }
+            yield return StartCoroutine(OnCoroutine_Disp_Found_Stone(_item_no));
         }
 
         _ins.Hiden(true);
         TPlayer.Instance.Actor_Info.Hiden();
+    }
+
+    //* 找到三石 (道具 14~16，事件 41~43) 或三件寶物 (27~29，事件 32~34) 之一：它的話，事件 40 / 31 之後再說還差幾件
+    //  (寶箱裡與地圖上找到時都是)；三石在事件 40 之後找齊時開放事件 44
+    private IEnumerator OnCoroutine_Disp_Found_Stone(int _item_no)
+    {
+        TText_Plane _ins = TText_Plane.Instance;
+        int _first = _item_no >= 27 ? 27 : 14;
+        int _event_no = _item_no - _first + (_first == 27 ? 32 : 41);
+        int _cc = 0;
+        for (int i = _first; i < _first + 3; i++)
+        {
+            if (TGameData.Instance.Get_Item_CC(i) > 0) _cc += 1;
+        }
+        _ins.Display_Event_Text(_event_no, 1, TGameData.Instance.Player_Name);
+        while (_ins.Wait_Text_Flag) yield return null;
+        if (TGameData.Instance.Get_Events_Flag(_first == 27 ? 31 : 40) == 1)
+        {
+            _ins.Display_Event_Text(_event_no, _cc + 1, TGameData.Instance.Player_Name);
+            while (_ins.Wait_Text_Flag) yield return null;
+            if (_first == 14 && _cc == 3) TGameData.Instance.Set_Events_Flag(44, -1);
+            TGameData.Instance.Set_Events_Flag(_event_no, 1);
+        }
     }
 
     //* 跳到另一張地圖的標記（同內功 11 的跳躍：特效、模糊、從上方落下、地震）
