@@ -8,21 +8,6 @@ using Xunit;
 
 public class CombatTests
 {
-    // A new game of an admin account, its opening talk tapped away: the map with its control panel.
-    static Game On_Map()
-    {
-        Game game = new Game(null);
-        game.Server.Set_Admin(1);
-        Player.Start("LoadGame");
-        game.Do("click Slot_Image0/New_Button");
-        game.Do("type Name_InputField Hero");
-        game.Do("click New_Player_Window/OK_Button");
-        Assert.True(game.Until(() => Engine.SceneName == "Map0", 5));
-        game.Do("wait 2");
-        Assert.True(game.Until(() => { if (TControl_Plane.Instance.gameObject.activeSelf) return true; game.Do("tap"); return false; }, 20));
-        return game;
-    }
-
     // The same game saved at another place and loaded again from the LoadGame scene.
     static void Load_At(Game game, int mapno, float x, float y)
     {
@@ -99,7 +84,7 @@ public class CombatTests
     [Fact]
     public void Walking_in_the_world_maps_grass_meets_enemies_on_the_fight_screen()
     {
-        using Game game = On_Map();
+        using Game game = MenuTests.New_Game(true);
         Load_At(game, 0, 12.16f, 32.64f); // the world map's grass area 10
         for (int i = 0; i < 20 && !Fighting; i++) game.Do(i % 2 == 0 ? "hold RightArrow 1.5" : "hold LeftArrow 1.5");
         Assert.True(Fighting);
@@ -124,7 +109,7 @@ public class CombatTests
     [Fact]
     public void Fight_hits_the_chosen_enemy_which_dies_at_0_and_then_each_living_enemy_strikes()
     {
-        using Game game = On_Map();
+        using Game game = MenuTests.New_Game(true);
         TGameData gd = TGameData.Instance;
         Admin_Fight(game, 1); // three bandits of level 1 against the new game's level 99: a blow kills
         TFights_Enemy middle = Enemy(1);
@@ -153,7 +138,7 @@ public class CombatTests
     [Fact]
     public void Moves_cost_their_MP_healing_ones_heal_and_all_enemy_ones_hit_every_enemy()
     {
-        using Game game = On_Map();
+        using Game game = MenuTests.New_Game(true);
         TGameData gd = TGameData.Instance;
         gd.Set_Internal_Forces_Flag(1, true); // moves 1 (heal a third) and 2
         gd.Set_Internal_Forces_Flag(4, true); // move 8 (every enemy)
@@ -177,7 +162,7 @@ public class CombatTests
     [Fact]
     public void Items_heal_as_on_the_map_and_items_5_and_6_go_at_a_chosen_enemy_each_use_counted()
     {
-        using Game game = On_Map();
+        using Game game = MenuTests.New_Game(true);
         TGameData gd = TGameData.Instance;
         gd.Set_Item_CC(3, 2); // heals half
         gd.Set_Item_CC(5, 3);
@@ -205,7 +190,7 @@ public class CombatTests
     [Fact]
     public void Arms_and_armor_change_in_the_fight_without_giving_the_enemies_a_turn()
     {
-        using Game game = On_Map();
+        using Game game = MenuTests.New_Game(true);
         TGameData gd = TGameData.Instance;
         gd.Set_Arms_CC(2, 1);
         Admin_Fight(game, 1);
@@ -233,7 +218,7 @@ public class CombatTests
     [Fact]
     public void Escape_returns_to_the_map_with_Win_Status_minus_2()
     {
-        using Game game = On_Map();
+        using Game game = MenuTests.New_Game(true);
         TGameData gd = TGameData.Instance;
         int gold = gd.Gold, exp = gd.Exp;
         Admin_Fight(game, 1);
@@ -250,7 +235,7 @@ public class CombatTests
     [Fact]
     public void Winning_adds_experience_and_gold_raises_the_level_marks_the_enemies_and_shows_the_map()
     {
-        using Game game = On_Map();
+        using Game game = MenuTests.New_Game(true);
         TGameData gd = TGameData.Instance;
         gd.Admin_Level_Up(1);
         gd.Exp = 0;
@@ -280,7 +265,7 @@ public class CombatTests
     [Fact]
     public void Losing_shows_the_game_over_screen_and_Retry_reloads_the_last_save_on_the_map()
     {
-        using Game game = On_Map();
+        using Game game = MenuTests.New_Game(true);
         TGameData gd = TGameData.Instance;
         gd.Admin_Level_Up(1); // not saved: the save is at level 99
         Admin_Fight(game, 12); // three spiders of level 8
@@ -303,7 +288,7 @@ public class CombatTests
     [Fact]
     public void A_hit_takes_off_the_damage_it_shows_by_attack_and_defense_and_a_miss_shows_Miss_and_takes_nothing()
     {
-        using Game game = On_Map();
+        using Game game = MenuTests.New_Game(true);
         TGameData gd = TGameData.Instance;
         gd.Set_Arms_CC(16, 1);
         gd.Used_Arms = 16; // slow: half the blows miss
@@ -342,7 +327,7 @@ public class CombatTests
     [Fact]
     public void A_move_short_of_MP_is_refused_without_a_turn_and_Fight_All_pays_its_MP_to_hit_every_enemy()
     {
-        using Game game = On_Map();
+        using Game game = MenuTests.New_Game(true);
         TGameData gd = TGameData.Instance;
         gd.Set_Internal_Forces_Flag(4, true); // move 8: 16 MP
         gd.Set_Internal_Forces_Flag(5, true); // Fight_All in the menu: 5 MP
@@ -367,7 +352,7 @@ public class CombatTests
     [Fact]
     public void The_level_rises_once_the_experience_reaches_the_next_threshold_as_many_levels_as_passed()
     {
-        using Game game = On_Map();
+        using Game game = MenuTests.New_Game(true);
         TGameData gd = TGameData.Instance;
         gd.Admin_Level_Up(1);
         gd.Adject_Attack = 500;
@@ -401,7 +386,7 @@ public class CombatTests
     [Fact]
     public void The_experience_booster_doubles_the_experience_only_while_it_runs()
     {
-        using Game game = On_Map();
+        using Game game = MenuTests.New_Game(true);
         TGameData gd = TGameData.Instance;
         gd.Add_Exp_Booster_DateTime(1);
         Admin_Fight(game, 1); // 6 experience
@@ -417,7 +402,7 @@ public class CombatTests
     [Fact]
     public void Escape_is_refused_in_a_story_fight_that_forbids_it()
     {
-        using Game game = On_Map();
+        using Game game = MenuTests.New_Game(true);
         TGameData.Instance.Set_Events_Flag(2, -1); // the ruins' guard waits
         Load_At(game, 13, 18.40f, 21.60f);
         game.Do("hold UpArrow 1");
@@ -434,7 +419,7 @@ public class CombatTests
     [Fact]
     public void Items_not_for_fights_are_refused_without_a_turn_and_a_lone_enemy_takes_item_6_unchosen()
     {
-        using Game game = On_Map();
+        using Game game = MenuTests.New_Game(true);
         TGameData gd = TGameData.Instance;
         gd.Set_Item_CC(7, 2);
         gd.Set_Item_CC(6, 3);
@@ -460,7 +445,7 @@ public class CombatTests
     [Fact]
     public void After_a_loss_Back_returns_to_the_title_and_a_poisoned_hero_retries_cured()
     {
-        using Game game = On_Map();
+        using Game game = MenuTests.New_Game(true);
         TGameData gd = TGameData.Instance;
         void Lose()
         {
@@ -489,7 +474,7 @@ public class CombatTests
     [Fact]
     public void A_story_fight_that_may_be_lost_lets_its_event_go_on()
     {
-        using Game game = On_Map();
+        using Game game = MenuTests.New_Game(true);
         TGameData gd = TGameData.Instance;
         gd.Admin_Level_Up(1);
         game.Do("hold UpArrow 4"); // into the room's trigger: the forced rest (event 0_1)

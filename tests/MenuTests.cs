@@ -9,7 +9,7 @@ using Xunit;
 public class MenuTests
 {
     // A new game from LoadGame, past the opening event (Event0), which hides the controls until its talk is read.
-    static Game New_Game(bool admin = false)
+    internal static Game New_Game(bool admin = false)
     {
         Game game = new Game("LoadGame");
         if (admin)
