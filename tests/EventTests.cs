@@ -131,9 +131,9 @@ public class EventTests
         Assert.True(game.Until(() => Game.Active("MoonSunTime_Window"), 3));
         foreach ((string stone, int place) in new[] { ("Moon_Image", 0), ("Sun_Image", 1), ("Time_Image", 2) })
         {
-            float a = 0.50265485f + place * Mathf.PI * 2f / 3f;
+            Vector2 to = Scenes.Place(place).position;     // the stone's place in the window
             Vector2 at = Game.Find("MoonSunTime_Window/" + stone).GetComponent<RectTransform>().anchoredPosition;
-            game.Do(FormattableString.Invariant($"drag MoonSunTime_Window/{stone} {200f * Mathf.Cos(a) - at.x} {200f * Mathf.Sin(a) - at.y}"));
+            game.Do(FormattableString.Invariant($"drag MoonSunTime_Window/{stone} {to.x - at.x} {to.y - at.y}"));
         }
         Assert.Equal(1, TMoonSunTime_Window.Instance.Input_Status);
         Assert.True(Play(game));

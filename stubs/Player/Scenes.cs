@@ -76,7 +76,7 @@ public static class Scenes
         { "Sun_Image", Place(1) },
         { "Time_Image", Place(2) },
     };
-    static Rect Place(int n)
+    public static Rect Place(int n)
     {
         float a = 0.50265485f + n * Mathf.PI * 2f / 3f;
         return new Rect(200f * Mathf.Cos(a), 200f * Mathf.Sin(a), 100, 100);
