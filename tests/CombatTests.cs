@@ -16,7 +16,7 @@ public class CombatTests
         TGameData.Instance.Player_Y = y;
         TGameData.Instance.Save(TGameData.Instance.Slot);
         Player.Start("LoadGame");
-        game.Do("click Slot_Image0/Load_Button");
+        game.Do("click Slot_Image0/Frame_Image/Load_Button");
         Assert.True(game.Until(() => Engine.SceneName == "Map0" && TPlayer.Instance.Control_Flag, 10));
     }
 

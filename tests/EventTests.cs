@@ -60,7 +60,7 @@ public class EventTests
         Game.Restart();
         Data.Admin_Level_Up(99);
         Player.Start("LoadGame");
-        game.Do("click Slot_Image0/Load_Button");
+        game.Do("click Slot_Image0/Frame_Image/Load_Button");
         Assert.True(game.Until(() => TPlayer.Instance != null && TPlayer.Instance.Control_Flag, 10));
         game.Do("hold RightArrow 0.5");
         TActor man = TActors.Instance.Get_Actor(1);

@@ -50,10 +50,10 @@ public class LoadGameTests
         New_Game(game, 2, "Hero");
         Player.Start("LoadGame");
         Assert.False(Game.Active("Slot_Image2/New_Button"));
-        Assert.Equal("Hero", Game.Text("Slot_Image2/Name_Text"));
-        Assert.Equal(TGameData.Instance.Get_Map_Data(2).Name, Game.Text("Slot_Image2/Map_Text"));
-        Assert.StartsWith("Lv", Game.Text("Slot_Image2/Level_Text"));
-        Assert.Matches(@"^\d{4}/\d\d/\d\d \d\d:\d\d$", Game.Text("Slot_Image2/DateTime_Text"));
+        Assert.Equal("Hero", Game.Text("Slot_Image2/Frame_Image/Name_Text"));
+        Assert.Equal(TGameData.Instance.Get_Map_Data(2).Name, Game.Text("Slot_Image2/Frame_Image/Map_Text"));
+        Assert.StartsWith("Lv", Game.Text("Slot_Image2/Frame_Image/Level_Text"));
+        Assert.Matches(@"^\d{4}/\d\d/\d\d \d\d:\d\d$", Game.Text("Slot_Image2/Frame_Image/DateTime_Text"));
     }
 
     [Fact]
@@ -78,7 +78,7 @@ public class LoadGameTests
         System.IO.File.WriteAllText(System.Environment.GetEnvironmentVariable("UNITY_PREFS"), "{}");
         Game.Restart();
         Player.Start("LoadGame");
-        Assert.Equal("Hero", Game.Text("Slot_Image0/Name_Text"));
+        Assert.Equal("Hero", Game.Text("Slot_Image0/Frame_Image/Name_Text"));
         Assert.True(TGameData.Instance.Played_Flag);
     }
 
@@ -111,7 +111,7 @@ public class LoadGameTests
         New_Game(game, 3, "Hero");
         Player.Start("LoadGame");
         TGameData.Instance.Slot = 0;
-        game.Do("click Slot_Image3/Load_Button");
+        game.Do("click Slot_Image3/Frame_Image/Load_Button");
         Assert.True(game.Until(() => Engine.SceneName == "Map0", 5));
         Assert.Equal(3, TGameData.Instance.Slot);
 

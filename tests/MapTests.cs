@@ -196,7 +196,7 @@ public class MapTests
 
         Game.Restart();
         Player.Start("LoadGame");
-        game.Do("click Slot_Image1/Load_Button");
+        game.Do("click Slot_Image1/Frame_Image/Load_Button");
         Assert.True(game.Until(() => Engine.SceneName == "Map0", 5));
         Assert.True(game.Until(() => TPlayer.Instance.Control_Flag, 3));
         Assert.Equal(2, (int)TGameData.Instance.MapNo);

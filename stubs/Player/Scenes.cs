@@ -54,7 +54,8 @@ public static class Scenes
         { "TText_Anime_Image.OnAnime_Finish", 2f },
     };
 
-    // Parts of scene and prefab content that sit inside another part (shown and hidden with it): name -> holder's name.
+    // Parts of scene and prefab content that sit inside another part (shown and hidden with it): name -> holder's name,
+    // where the object looking them up has that holder (a save slot's Frame_Image).
     static readonly Dictionary<string, string> Holders = new Dictionary<string, string>
     {
         { "Menu_Text5", "Menu_Button5" },
@@ -65,6 +66,15 @@ public static class Scenes
         { "Status_Trigger_Button", "Admin_Group" },
         { "Status_OK_Button", "Admin_Group" },
         { "Status_Test_Button", "Admin_Group" },
+        { "Fight_Menu_Text6", "Fight_Menu_Image6" },
+        { "Slot_Image", "Frame_Image" },
+        { "Name_Text", "Frame_Image" },
+        { "Map_Text", "Frame_Image" },
+        { "Level_Text", "Frame_Image" },
+        { "DateTime_Text", "Frame_Image" },
+        { "Load_Button", "Frame_Image" },
+        { "Load_Text", "Frame_Image" },
+        { "New_Text", "New_Button" },
     };
 
     // Where parts of unwritten content sit and their size, where the code reads them: the dungeon map's click area

@@ -29,12 +29,14 @@ public class TControl_Plane : MonoBehaviour
         // 搜尋（調查面前的人、門、寶箱、事件）
         Search_Button = THelper.GetChild_Component<Button>(gameObject, "Search_Button");
         Search_Button.onClick.AddListener(() => {
+            if (Text_Showing()) return;
             TSearch_Ptr.Instance.Search();
         });
 
         // 角色選單（道具、武器、防具、內功、狀態）
         Menu_Button = THelper.GetChild_Component<Button>(gameObject, "Menu_Button");
         Menu_Button.onClick.AddListener(() => {
+            if (Text_Showing()) return;
             Hiden();
             TUsed_Items_Plane.Instance.Show();
         });
@@ -42,6 +44,7 @@ public class TControl_Plane : MonoBehaviour
         // 商店
         Shop_Button = THelper.GetChild_Component<Button>(gameObject, "Shop_Button");
         Shop_Button.onClick.AddListener(() => {
+            if (Text_Showing()) return;
             Hiden();
             TStatus_Plane.Instance.Hiden();
             TShop_Plane.Instance.Show();
@@ -50,6 +53,7 @@ public class TControl_Plane : MonoBehaviour
         // 說明
         Tips_Button = THelper.GetChild_Component<Button>(gameObject, "Tips_Button");
         Tips_Button.onClick.AddListener(() => {
+            if (Text_Showing()) return;
             Hiden();
             TStatus_Plane.Instance.Hiden();
             TTips_Plane.Instance.Show();
@@ -58,6 +62,7 @@ public class TControl_Plane : MonoBehaviour
         // 設定
         Options_Button = THelper.GetChild_Component<Button>(gameObject, "Options_Button");
         Options_Button.onClick.AddListener(() => {
+            if (Text_Showing()) return;
             Hiden();
             TStatus_Plane.Instance.Hiden();
             TOptions_Plane.Instance.Show();
@@ -66,6 +71,7 @@ public class TControl_Plane : MonoBehaviour
         // 導覽（再按一次關閉）
         Guid_Button = THelper.GetChild_Component<Button>(gameObject, "Guid_Button");
         Guid_Button.onClick.AddListener(() => {
+            if (Text_Showing()) return;
             if (TGuid_Window.Instance.gameObject.activeSelf)
             {
                 TGuid_Window.Instance.Hiden();
@@ -83,6 +89,12 @@ public class TControl_Plane : MonoBehaviour
     void OnDestroy()
     {
         FInstance = null;
+    }
+
+    // 文字面板（對話、提問、劇情）顯示時按鈕不作用：裝置上對話視窗蓋住它們
+    private static bool Text_Showing()
+    {
+        return TText_Plane.Instance != null && TText_Plane.Instance.gameObject.activeSelf;
     }
 
     // 顯示並讓玩家可以操作主角

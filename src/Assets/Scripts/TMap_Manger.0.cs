@@ -105,7 +105,7 @@ public partial class TMap_Manger : MonoBehaviour
     void Start()
     {
         QualitySettings.vSyncCount = 0;
-        Application.targetFrameRate = 30;
+        Application.targetFrameRate = THelper.Screen_FrameRate;
         TEventArgs.OnEventArgs += OnEventArgs;
 
         // スリープ禁止

@@ -25,7 +25,8 @@ namespace UnityEngine
         public static readonly Dictionary<string, int> InspectorArrays = new Dictionary<string, int>();
         // Animation events of the missing clips, "Type.Method" -> seconds after the state starts (player's table).
         public static readonly Dictionary<string, float> AnimationEvents = new Dictionary<string, float>();
-        // Parts of unwritten content that sit inside another part, "Name" -> name of the part holding it (player's table).
+        // Parts of unwritten content that sit inside another part, "Name" -> name of the part holding it where their parent
+        // has that part (player's table).
         public static readonly Dictionary<string, string> PlaceholderHolders = new Dictionary<string, string>();
         // Where placeholder content sits in its parent and its size: name -> rect (position, size).
         public static readonly Dictionary<string, Rect> PlaceholderLayout = new Dictionary<string, Rect>();
@@ -217,6 +218,7 @@ namespace UnityEngine
                 foreach (Component c in g.FComponents.ToArray())
                 {
                     if (now) Activate(c);
+                    else if (c is Collider2D col && col.enabled) Physics2D.Disabled(col);
                     else if (c is MonoBehaviour mb && c.FAwoken && !c.FDestroyed)
                     {
                         StopAllCoroutines(mb);
@@ -228,6 +230,7 @@ namespace UnityEngine
 
         internal static void EnabledChanged(Behaviour b, bool value)
         {
+            if (b is Collider2D col && !value) Physics2D.Disabled(col);
             if (!(b is MonoBehaviour)) return;
             if (value) Activate(b);
             else if (b.FAwoken) Invoke(b, "OnDisable", null);

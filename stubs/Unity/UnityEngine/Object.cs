@@ -332,7 +332,7 @@ namespace UnityEngine
                 if (next == null)
                 {
                     if (!t.FGameObject.FPlaceholder) return null;
-                    Transform holder = Engine.PlaceholderHolders.TryGetValue(part, out string h) && t.name != h ? t.Find(h) : t;
+                    Transform holder = Engine.PlaceholderHolders.TryGetValue(part, out string h) ? t.FChildren.FirstOrDefault(c => c.name == h && !c.FDestroyed) ?? t : t;
                     next = new GameObject(part, true, holder).transform;
                     if (Engine.PlaceholderLayout.TryGetValue(part, out Rect r))
                     {

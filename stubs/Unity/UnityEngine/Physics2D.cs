@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: 2D physics as the map needs it. A Rigidbody2D's velocity moves its body each fixed
-// step; solid enabled colliders block it (axis by axis); triggers send OnTriggerEnter2D/Stay2D/Exit2D to both objects.
+// step; solid enabled colliders block it (axis by axis); triggers send OnTriggerEnter2D/Stay2D/Exit2D to both objects
+// (Exit also when one is switched off).
 // Axis-aligned boxes and circles (as their bounding boxes) are enough.
 using System.Collections.Generic;
 using System.Linq;
@@ -91,6 +92,17 @@ namespace UnityEngine
             foreach ((Collider2D a, Collider2D b) in now) Send(a, b, FTouching.Contains((a, b)) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
             FTouching.Clear();
             FTouching.UnionWith(now);
+        }
+
+        // A collider switched off loses its contacts at once (the other side hears it leave), so one switched off and on
+        // again within a frame is entered anew.
+        internal static void Disabled(Collider2D c)
+        {
+            foreach ((Collider2D a, Collider2D b) in FTouching.Where(p => p.Item1 == c || p.Item2 == c).ToArray())
+            {
+                FTouching.Remove((a, b));
+                Send(a, b, "OnTriggerExit2D");
+            }
         }
 
         static bool Blocked(Collider2D[] own, Collider2D[] solid, Vector2 shift)

@@ -375,10 +375,51 @@ public partial class TMap_Manger : MonoBehaviour
                         TGameData.Instance.Add_Item_CC(FMapTreasure.Get_Item,1);
                         while ( _ins.Wait_Text_Flag ) yield return null;
                         int _event_no = 0;
-                        if ( FMapTreasure.Get_Item == 27 || FMapTreasure.Get_Item == 28 || FMapTreasure.Get_Item == 29 ||
-                             FMapTreasure.Get_Item == 14 || FMapTreasure.Get_Item == 15 || FMapTreasure.Get_Item == 16 ) {
+                        int _cc = 0;
+                        if ( FMapTreasure.Get_Item == 27 || FMapTreasure.Get_Item == 28 || FMapTreasure.Get_Item == 29 ) {
                             TPlayer.Instance.Actor_Info.Display_Talk_Info();
-                            yield return StartCoroutine( OnCoroutine_Disp_Found_Stone( FMapTreasure.Get_Item ) );
+                            if ( FMapTreasure.Get_Item == 27 ) _event_no = 32;
+                            if ( FMapTreasure.Get_Item == 28 ) _event_no = 33;
+                            if ( FMapTreasure.Get_Item == 29 ) _event_no = 34;
+                            if ( TGameData.Instance.Get_Item_CC(27) > 0 ) _cc += 1;
+                            if ( TGameData.Instance.Get_Item_CC(28) > 0 ) _cc += 1;
+                            if ( TGameData.Instance.Get_Item_CC(29) > 0 ) _cc += 1;
+                            _ins.Display_Event_Text(_event_no, 1, TGameData.Instance.Player_Name);
+                            while ( _ins.Wait_Text_Flag ) yield return null;
+                            if ( TGameData.Instance.Get_Events_Flag( 31 ) == 1 ) {
+                                if ( _cc == 1 ) {
+                                    _ins.Display_Event_Text(_event_no, 2, TGameData.Instance.Player_Name);
+                                } else if ( _cc == 2 ) {
+                                    _ins.Display_Event_Text(_event_no, 3, TGameData.Instance.Player_Name);
+                                } else {
+                                    _ins.Display_Event_Text(_event_no, 4, TGameData.Instance.Player_Name);
+                                }
+                                while ( _ins.Wait_Text_Flag ) yield return null;
+                                TGameData.Instance.Set_Events_Flag( _event_no, 1 );
+                            }
+                            TPlayer.Instance.Actor_Info.Hiden();
+                        } else if ( FMapTreasure.Get_Item == 14 || FMapTreasure.Get_Item == 15 || FMapTreasure.Get_Item == 16 ) {
+                            TPlayer.Instance.Actor_Info.Display_Talk_Info();
+                            if ( FMapTreasure.Get_Item == 14 ) _event_no = 41;
+                            if ( FMapTreasure.Get_Item == 15 ) _event_no = 42;
+                            if ( FMapTreasure.Get_Item == 16 ) _event_no = 43;
+                            if ( TGameData.Instance.Get_Item_CC(14) > 0 ) _cc += 1;
+                            if ( TGameData.Instance.Get_Item_CC(15) > 0 ) _cc += 1;
+                            if ( TGameData.Instance.Get_Item_CC(16) > 0 ) _cc += 1;
+                            _ins.Display_Event_Text(_event_no, 1, TGameData.Instance.Player_Name);
+                            while ( _ins.Wait_Text_Flag ) yield return null;
+                            if ( TGameData.Instance.Get_Events_Flag( 40 ) == 1 ) {
+                                if ( _cc == 1 ) {
+                                    _ins.Display_Event_Text(_event_no, 2, TGameData.Instance.Player_Name);
+                                } else if ( _cc == 2 ) {
+                                    _ins.Display_Event_Text(_event_no, 3, TGameData.Instance.Player_Name);
+                                } else {
+                                    _ins.Display_Event_Text(_event_no, 4, TGameData.Instance.Player_Name);
+                                    TGameData.Instance.Set_Events_Flag( 44, -1 );
+                                }
+                                while ( _ins.Wait_Text_Flag ) yield return null;
+                                TGameData.Instance.Set_Events_Flag( _event_no, 1 );
+                            }
                             TPlayer.Instance.Actor_Info.Hiden();
                         } else if ( FMapTreasure.Get_Item == 19 ) { // 遺稿二
                             _event_no = 36;
