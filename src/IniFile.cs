@@ -29,16 +29,11 @@ public class IniFile
         FSections = new Dictionary<string, IniSection> (System.StringComparer.Ordinal);
     }
 
-    // 読み込み
-    //   _merge == false : 今までの内容を消してから読み込む
-    //   _merge == true  : 今までの内容に追加する（同じキーは後の値で上書き）
+    // 読み込み（今までの内容を消してから読み込む。呼び出し側はみな _merge == false）
     //   _ta が null の場合は何も読み込まない（空のファイルと同じ）
     public void Load (TextAsset _ta, bool _merge)
     {
-        if (_merge == false)
-        {
-            FSections.Clear ();
-        }
+        FSections.Clear ();
         if (_ta == null)
         {
             return;

@@ -425,6 +425,7 @@ public class CombatTests
         gd.Set_Item_CC(6, 3);
         int hp = gd.HP;
         Admin_Fight(game, 5); // a lone swordsman
+        Assert.False(Game.Active("Fight_Menu_Text6"));    // no all-enemy move, nor its label
 
         game.Do("click Fight_Menu_Image2");
         Choose(game, "Used_Item_CellView", "Value_Text", "x2");

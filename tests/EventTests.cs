@@ -104,16 +104,22 @@ public class EventTests
     [Fact]
     public void A_maze_area_gives_its_stone_once_and_the_third_stone_after_event_40_opens_event_44()
     {
-        using Game game = MapTests.Saved(7, 27.21f, 30.77f, 2, d => { d.Set_Events_Flag(40, 1); d.Set_Item_CC(14, 1); d.Set_Item_CC(16, 1); });
+        using Game game = MapTests.Saved(7, 27.21f, 30.77f, 2, d => { d.Set_Events_Flag(40, 1); d.Set_Item_CC(14, 1); });
         game.Do("hold RightArrow 0.5");
         Assert.True(Play(game));
         Assert.Equal(1, (int)Data.Get_Item_CC(15));
         Assert.Equal(1, Data.Get_Events_Flag(42));
-        Assert.Equal(-1, Data.Get_Events_Flag(44));
+        Assert.NotEqual(-1, Data.Get_Events_Flag(44));
         game.Do("hold LeftArrow 0.5");
         game.Do("hold RightArrow 0.5");
         Assert.True(Play(game));
         Assert.Equal(1, (int)Data.Get_Item_CC(15));
+
+        // From inside this area, the admin's Test of event 43 sets the hero in map 8's maze area: its stone, the third.
+        TMap_Manger.Instance.Test_Event(43);
+        Assert.True(Play(game, () => Data.Get_Events_Flag(43) == 1));
+        Assert.Equal(1, (int)Data.Get_Item_CC(16));
+        Assert.Equal(-1, Data.Get_Events_Flag(44));
     }
 
     [Fact]

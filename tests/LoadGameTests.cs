@@ -7,13 +7,16 @@ using Xunit;
 public class LoadGameTests
 {
     // A new game in a slot, made through the LoadGame scene as the player does it.
-    static void New_Game(Game game, int slot, string name)
+    internal static void New_Game(Game game, int slot = 0, string name = "Hero")
     {
         game.Do("click Slot_Image" + slot + "/New_Button");
         game.Do("type Name_InputField " + name);
         game.Do("click New_Player_Window/OK_Button");
         Assert.True(game.Until(() => Engine.SceneName == "Map0", 5));
     }
+
+    // Whether a part of a slot shows, wherever it sits in the slot.
+    static bool Shows(int slot, string part) { return THelper.GetChild_GameObject(Game.Find("Slot_Image" + slot), part).activeInHierarchy; }
 
     [Fact]
     public void The_story_changes_pictures_with_its_music_and_ends_in_LoadGame()
@@ -47,9 +50,10 @@ public class LoadGameTests
     {
         using Game game = new Game("LoadGame");
         for (int i = 0; i < 4; i++) Assert.True(Game.Active("Slot_Image" + i + "/New_Button"));
+        Assert.False(Shows(0, "Load_Button"));
         New_Game(game, 2, "Hero");
         Player.Start("LoadGame");
-        Assert.False(Game.Active("Slot_Image2/New_Button"));
+        Assert.False(Shows(2, "New_Text"));
         Assert.Equal("Hero", Game.Text("Slot_Image2/Frame_Image/Name_Text"));
         Assert.Equal(TGameData.Instance.Get_Map_Data(2).Name, Game.Text("Slot_Image2/Frame_Image/Map_Text"));
         Assert.StartsWith("Lv", Game.Text("Slot_Image2/Frame_Image/Level_Text"));
@@ -97,6 +101,7 @@ public class LoadGameTests
         game.Do("click Message_Window/OK_Button");
         game.Do("wait 3");
         Assert.True(Game.Active("Slot_Image1/New_Button"));
+        Assert.False(Shows(1, "Name_Text"));
 
         System.IO.File.WriteAllText(System.Environment.GetEnvironmentVariable("UNITY_PREFS"), "{}");
         Game.Restart();

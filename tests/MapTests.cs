@@ -43,10 +43,7 @@ public class MapTests
     public void Enter_a_new_game_on_map_2_with_the_HUD_name_music_and_the_opening_talk()
     {
         using Game game = new Game("LoadGame");
-        game.Do("click Slot_Image0/New_Button");
-        game.Do("type Name_InputField Hero");
-        game.Do("click New_Player_Window/OK_Button");
-        Assert.True(game.Until(() => Engine.SceneName == "Map0", 5));
+        LoadGameTests.New_Game(game);
         game.Do("wait 0.5");
         Assert.True(game.Until(Waiting, 3));
 
@@ -132,6 +129,7 @@ public class MapTests
         using Game game = Saved(2, 36.48f, 30.4f, 0, d => d.Gold = 100);
         game.Do("click Search_Button");
         Assert.True(game.Until(() => Game.Active("Menu3_Image"), 3));
+        game.Do("click Search_Button");     // the map's buttons do nothing while it asks
         game.Do("click Ans_Image0");
         Assert.True(game.Until(Waiting, 3));
         Assert.Equal(150, (int)TGameData.Instance.Gold);

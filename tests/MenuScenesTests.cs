@@ -42,10 +42,7 @@ public class MenuScenesTests
         game.Do("wait 130");
         game.Do("tap");
         Assert.True(game.Until(() => Engine.SceneName == "Title", 5));
-        TLoadGame_Client.Instance.Req_Set_GameFlag("Played_Flag", 1);
-        Engine.Run(0.5f);
-        Game.Restart();
-        Player.Start("Title");
+        TitleTests.Played_Title();
         Assert.True(Game.Active("GameStaff_Button"));
     }
 
@@ -89,17 +86,26 @@ public class MenuScenesTests
         Assert.True(Engine.QuitRequested);
     }
 
-    [Theory]
-    [InlineData("Finish_Story", "Backgound_Image")]
-    [InlineData("Staff", "DM0_Image")]
-    public void The_pages_started_by_name_show_in_turn(string scene, string first)
+    [Fact]
+    public void The_finish_story_shows_its_pictures_in_turn()
     {
-        using Game game = new Game(scene);
-        Image image = Game.Find(first).GetComponent<Image>();
+        using Game game = new Game("Finish_Story");
+        Image image = Game.Find("Backgound_Image").GetComponent<Image>();
         Sprite before = image.sprite;
         game.Do("wait 12");
-        Assert.Equal(scene, Engine.SceneName);
+        Assert.Equal("Finish_Story", Engine.SceneName);
         Assert.NotNull(image.sprite);
-        Assert.True(before != image.sprite || scene == "Staff");
+        Assert.NotEqual(before, image.sprite);
+    }
+
+    [Fact]
+    public void The_staff_page_shows_its_six_pictures_with_its_music_and_Back_covers_it()
+    {
+        using Game game = new Game("Staff");
+        for (int i = 0; i < 6; i++) Assert.EndsWith("dm/dm" + i + ".jpg", Game.Find("DM" + i + "_Image").GetComponent<Image>().sprite.name);
+        Assert.Equal("bgm/staff", MusicManager.currentClip.name);
+        Assert.False(Game.Active("TMask_Window"));
+        game.Do("click Back_Button");
+        Assert.True(Game.Active("TMask_Window"));
     }
 }

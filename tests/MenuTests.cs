@@ -18,10 +18,7 @@ public class MenuTests
             Game.Restart();
             Player.Start("LoadGame");
         }
-        game.Do("click Slot_Image0/New_Button");
-        game.Do("type Name_InputField Hero");
-        game.Do("click New_Player_Window/OK_Button");
-        Assert.True(game.Until(() => Engine.SceneName == "Map0", 5));
+        LoadGameTests.New_Game(game);
         Assert.True(game.Until(() => !Shown(TControl_Plane.Instance), 10));
         Read(game);
         return game;

@@ -32,6 +32,10 @@ public class OptionsTests
         Assert.Equal(0.5f, THelper.Music_Volume, 2);
         Assert.False(THelper.Sound_Flag);
         Assert.Equal(60, THelper.Screen_FrameRate);
+        Player.Start("LoadGame");
+        LoadGameTests.New_Game(game);
+        game.Do("wait 0.5");
+        Assert.Equal(60, Application.targetFrameRate);      // the map runs at the rate chosen
     }
 
     [Fact]

@@ -14,6 +14,14 @@ public class TitleTests
         return lines;
     }
 
+    // The title at the next start, once the server keeps Played_Flag (a game was begun).
+    internal static void Played_Title()
+    {
+        TLoadGame_Client.Instance.Req_Set_GameFlag("Played_Flag", 1);
+        Engine.Run(0.5f);
+        Game.Restart();
+        Player.Start("Title");
+    }
 
     [Fact]
     public void Start_shows_the_version_and_the_first_time_menu_then_the_played_menu()
@@ -25,10 +33,7 @@ public class TitleTests
         Assert.False(Game.Active("LoadGame_Button"));
         Assert.False(Game.Active("Enemy_Illustrations_Button"));
 
-        TLoadGame_Client.Instance.Req_Set_GameFlag("Played_Flag", 1);
-        Engine.Run(0.5f);
-        Game.Restart();
-        Player.Start("Title");
+        Played_Title();
         Assert.True(Game.Active("LoadGame_Button"));
         Assert.True(Game.Active("Enemy_Illustrations_Button"));
         Assert.False(Game.Active("GameStaff_Button"));
@@ -38,10 +43,7 @@ public class TitleTests
     public void A_first_click_moves_the_cursor_and_a_second_loads_the_scene()
     {
         using Game game = new Game();
-        TLoadGame_Client.Instance.Req_Set_GameFlag("Played_Flag", 1);
-        Engine.Run(0.5f);
-        Game.Restart();
-        Player.Start("Title");
+        Played_Title();
 
         game.Do("click Enemy_Illustrations_Button");
         Assert.Equal("Title", Engine.SceneName);

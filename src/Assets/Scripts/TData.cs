@@ -53,8 +53,7 @@ public static class TData
             Trigger = 0,    // 觸發劇情
             Encounter = 1,  // 奇遇（事件55）
             Poison = 2,     // 毒氣
-            Leap_Tag82 = 3, // 內功11 跳躍點 → 大地圖標記82（TUsed_Items_Image Check_In_MapArea_Type(3)）
-            Leap_Tag89 = 4, // 內功11 跳躍點 → 大地圖標記89（Check_In_MapArea_Type(4)）
+            // 3, 4: 內功11 跳躍點 → 大地圖標記82、89（TUsed_Items_Image Check_In_MapArea_Type(3)、(4)）
             Boat = 5,       // 船
             Grass = 6,      // 草叢：隨機遇敵
         }

@@ -21,11 +21,6 @@ public class TMapObject_Data
 		return float.Parse( Values[_idx], System.Globalization.CultureInfo.InvariantCulture );
 	}
 
-	public bool Has( string _word )
-	{
-		return Options.Contains( _word );
-	}
-
 	//* 是否顯示：沒有 hide 而且條件全部成立
 	public bool Check_Show()
 	{
