@@ -23,12 +23,9 @@ public class AndroidCamera : SA_Singleton<AndroidCamera>
 
 public class AndroidMessage
 {
-    public string title { get; private set; }
-    public string message { get; private set; }
-
     public static AndroidMessage Create(string title, string message)
     {
         Engine.Print(title + ": " + message);
-        return new AndroidMessage { title = title, message = message };
+        return new AndroidMessage();
     }
 }

@@ -49,13 +49,12 @@ public class AndroidInAppPurchaseManager : SA_Singleton<AndroidInAppPurchaseMana
     public static event Action<BillingResult> ActionBillingSetupFinished;
     public static event Action<BillingResult> ActionRetrieveProducsFinished;
 
-    readonly List<string> FRequested = new List<string>();
     readonly AndroidInventory FInventory = new AndroidInventory();
 
     public static AndroidInAppPurchaseManager Client { get { return Instance; } }
     public AndroidInventory Inventory { get { return FInventory; } }
 
-    public void AddProduct(string sku) { if (!FRequested.Contains(sku)) FRequested.Add(sku); }
+    public void AddProduct(string sku) { }
 
     public void Connect()
     {

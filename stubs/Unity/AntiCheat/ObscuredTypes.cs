@@ -22,7 +22,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public override bool Equals(object obj) { return obj is ObscuredInt o ? o.FValue == FValue : obj is int i && i == FValue; }
         public override int GetHashCode() { return FValue.GetHashCode(); }
         public override string ToString() { return FValue.ToString(); }
-        public string ToString(string format) { return FValue.ToString(format); }
         public string ToString(string format, IFormatProvider provider) { return FValue.ToString(format, provider); }
     }
 
@@ -41,7 +40,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public override bool Equals(object obj) { return obj is ObscuredFloat o ? o.FValue.Equals(FValue) : obj is float f && f.Equals(FValue); }
         public override int GetHashCode() { return FValue.GetHashCode(); }
         public override string ToString() { return FValue.ToString(); }
-        public string ToString(string format) { return FValue.ToString(format); }
         public string ToString(string format, IFormatProvider provider) { return FValue.ToString(format, provider); }
     }
 

@@ -21,8 +21,6 @@ namespace EnhancedUI.EnhancedScroller
     public class EnhancedScrollerCellView : MonoBehaviour
     {
         public string cellIdentifier;
-        public int dataIndex;
-        public int cellIndex;
         public bool active;
 
         public virtual void RefreshCellView() { }
@@ -100,8 +98,6 @@ namespace EnhancedUI.EnhancedScroller
                 view.transform.SetAsLastSibling();
                 view.gameObject.SetActive(true);
                 if (view.transform is RectTransform rt) rt.sizeDelta = new Vector2(rt.sizeDelta.x, FSizes[i]);
-                view.dataIndex = i;
-                view.cellIndex = i;
                 view.active = true;
                 FActive.Add(view);
                 cellViewVisibilityChanged?.Invoke(view);

@@ -9,7 +9,7 @@ namespace Facebook.Unity
     public delegate void HideUnityDelegate(bool isUnityShown);
     public delegate void FacebookDelegate<T>(T result) where T : IResult;
 
-    public enum HttpMethod { GET, POST, DELETE }
+    public enum HttpMethod { GET }
 
     public interface IResult
     {
@@ -78,9 +78,6 @@ namespace Facebook.Unity
             else r.Error = "Unknown graph path " + query;
             callback?.Invoke(r);
         }
-
-        // For tests: the next LogInWithReadPermissions reports that the player cancelled.
-        public static void Test_Cancel_Next_Login() { FCancelNextLogin = true; }
 
         public static class Canvas
         {

@@ -21,7 +21,6 @@ namespace UnityEngine
         internal static void Reset() { FCache.Clear(); }
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-        public static Object Load(string path) { return Load(path, typeof(GameObject)); }
         public static Object Load(string path, Type type)
         {
             string key = type.Name + ":" + path.ToLowerInvariant();
@@ -30,7 +29,6 @@ namespace UnityEngine
             if (o != null) FCache[key] = o;
             return o;
         }
-        public static T[] LoadAll<T>(string path) where T : Object { T one = Load<T>(path); return one == null ? new T[0] : new[] { one }; }
 
         static Object Make(string path, Type type)
         {
@@ -83,11 +81,8 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] FBytes;
-        public TextAsset() : this(new byte[0]) { }
         public TextAsset(byte[] bytes) { FBytes = bytes; }
-        public TextAsset(string text) { FBytes = System.Text.Encoding.UTF8.GetBytes(text); }
         public string text { get { return new StreamReader(new MemoryStream(FBytes), true).ReadToEnd(); } }
-        public byte[] bytes { get { return FBytes; } }
     }
 
     public class Texture : Object
@@ -131,7 +126,7 @@ namespace UnityEngine
         public byte[] EncodeToPNG() { return FImage != null && FImage.Length > 0 && FImage[0] == 0x89 ? FImage : Png.Encode(width, height, Pixels); }
         public void Apply() { }
     }
-    public enum TextureFormat { RGBA32 = 4, ARGB32 = 5, RGB24 = 3 }
+    public enum TextureFormat { RGBA32 = 4, ARGB32 = 5 }
 
     // Writes the pixels as a PNG, so a picture can be handed on as a real image file.
     static class Png
@@ -168,12 +163,9 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / 100f, rect.height / 100f, 0)); } }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture?.name ?? string.Empty };
+            return new Sprite { texture = texture, name = texture?.name ?? string.Empty };
         }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot); }
     }
@@ -190,9 +182,7 @@ namespace UnityEngine
     public class Material : Object
     {
         public Material() { }
-        public Material(Shader shader) { this.shader = shader; }
-        public Shader shader { get; set; }
-        public Color color { get; set; } = Color.white;
+        public Material(Shader shader) { }
     }
     public class Shader : Object
     {
@@ -201,7 +191,6 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public AudioClip() { }
         internal AudioClip(string name, float length) { this.name = name; this.length = length; }
         public float length { get; private set; }
     }
@@ -214,8 +203,6 @@ namespace UnityEngine
         public float volume = 1f;
         public float pitch = 1f;
         public bool loop;
-        public bool mute;
-        public bool playOnAwake = true;
         public float time { get; set; }
         public bool isPlaying { get; private set; }
 
@@ -257,26 +244,17 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 
     public class Camera : Behaviour
     {
         public static Camera main { get { return Object.FindObjectOfType<Camera>(); } }
         public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; } = true;
-        public Color backgroundColor { get; set; }
         public float aspect { get { return Screen.width / (float)Screen.height; } }
         public Vector3 WorldToScreenPoint(Vector3 p)
         {
             Vector3 d = p - transform.position; float k = Screen.height / (2 * orthographicSize);
             return new Vector3(Screen.width / 2f + d.x * k, Screen.height / 2f + d.y * k, p.z);
-        }
-        public Vector3 ScreenToWorldPoint(Vector3 p)
-        {
-            float k = Screen.height / (2 * orthographicSize);
-            return transform.position + new Vector3((p.x - Screen.width / 2f) / k, (p.y - Screen.height / 2f) / k, 0);
         }
     }
 
@@ -287,13 +265,7 @@ namespace UnityEngine
         float FTime = -1;
         bool FWas_Active;
         public float speed { get; set; } = 1f;
-        public void Play(string state) { Play(state, 0, 0); }
-        public void Play(string state, int layer, float normalizedTime = 0) { CurrentState = state; FTime = 0; }
-        public void SetTrigger(string name) { CurrentState = name; FTime = 0; }
-        public void SetBool(string name, bool value) { }
-        public void SetInteger(string name, int value) { }
-        public void SetFloat(string name, float value) { }
-        public string CurrentState { get; private set; }
+        public void SetTrigger(string name) { FTime = 0; }
 
         internal void Tick(float dt)
         {
@@ -316,7 +288,6 @@ namespace UnityEngine
         readonly List<KeyValuePair<string, string>> FFields = new List<KeyValuePair<string, string>>();
         bool FBinary;
         public void AddField(string name, string value) { FFields.Add(new KeyValuePair<string, string>(name, value ?? string.Empty)); }
-        public void AddField(string name, int value) { AddField(name, value.ToString()); }
         public void AddBinaryData(string name, byte[] data, string fileName, string mime)
         {
             ByteArrayContent c = new ByteArrayContent(data);
@@ -352,8 +323,6 @@ namespace UnityEngine
         public string error { get; private set; }
         public bool isDone { get { return FTask == null || FTask.IsCompleted; } }
         public byte[] bytes { get { return FBytes; } }
-        public string text { get { return System.Text.Encoding.UTF8.GetString(FBytes); } }
-        public float progress { get { return isDone ? 1 : 0; } }
 
         public WWW(string url) : this(url, null) { }
         public WWW(string url, WWWForm form)
@@ -439,12 +408,11 @@ namespace UnityEngine.SceneManagement
 {
     public struct Scene
     {
-        public string name;
         public GameObject[] GetRootGameObjects() { return Engine.Roots.Where(r => !r.FKeep).ToArray(); }
     }
     public static class SceneManager
     {
         public static void LoadScene(string name) { Engine.RequestScene(name); }
-        public static Scene GetActiveScene() { return new Scene { name = Engine.SceneName }; }
+        public static Scene GetActiveScene() { return new Scene(); }
     }
 }

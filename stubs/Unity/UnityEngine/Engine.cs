@@ -386,24 +386,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static IEnumerator InvokeLater(MonoBehaviour owner, string method, float time)
-        {
-            yield return new WaitForSeconds(time);
-            Invoke(owner, method, null);
-        }
-
-        internal static void StopCoroutine(MonoBehaviour owner, object what)
-        {
-            foreach (Coroutine co in FCoroutines.ToArray())
-            {
-                if (co.Owner != owner) continue;
-                IEnumerator first = co.Stack.LastOrDefault();
-                bool match = what is Coroutine c ? c == co
-                    : what is IEnumerator ie ? first == ie
-                    : what is string s && first != null && first.GetType().Name.Contains("<" + s + ">");
-                if (match) { co.Done = true; FCoroutines.Remove(co); }
-            }
-        }
         internal static void StopAllCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine co in FCoroutines.Where(c => c.Owner == owner).ToArray()) { co.Done = true; FCoroutines.Remove(co); }

@@ -8,8 +8,6 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideAndDontSave = 61 }
-
     public class Object
     {
         string FName = string.Empty;
@@ -20,8 +18,6 @@ namespace UnityEngine
         public Object() { }
 
         public virtual string name { get { return FName; } set { FName = value ?? string.Empty; } }
-        public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() { return FId; }
         public override string ToString() { return name; }
 
         internal virtual bool IsAlive { get { return !FDestroyed; } }
@@ -47,16 +43,6 @@ namespace UnityEngine
         }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, parent, null); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Engine.Clone(original, null, position);
-        }
-        public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Engine.Clone(original, null, position);
-        }
 
         public static T FindObjectOfType<T>() where T : Object
         {
@@ -77,10 +63,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool placeholder, Transform parent = null, bool prefab = false)
         {
             this.name = name;
@@ -105,7 +87,6 @@ namespace UnityEngine
             FTransform = rt;
         }
 
-        internal bool IsPrefab { get { Transform t = FTransform; while (t.parent != null) t = t.parent; return t.gameObject.FPrefab; } }
         public Transform transform { get { return FTransform; } }
         public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return FActive; } }
@@ -123,7 +104,6 @@ namespace UnityEngine
         }
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool CompareTag(string t) { return tag == t; }
 
         public void SetActive(bool value)
         {
@@ -159,11 +139,6 @@ namespace UnityEngine
             return null;
         }
         static bool GameScript(Type t) { return typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != typeof(GameObject).Assembly; }
-        internal T FindComponent<T>() where T : class
-        {
-            foreach (Component c in FComponents) if (c is T t && !c.FDestroyed) return t;
-            return null;
-        }
         public T[] GetComponents<T>() { return FComponents.Where(c => !c.FDestroyed).OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
@@ -192,13 +167,9 @@ namespace UnityEngine
         }
 
         public void SendMessage(string method, object value = null) { Engine.SendMessage(this, method, value, false); }
-        public void SendMessage(string method, object value, SendMessageOptions options) { Engine.SendMessage(this, method, value, false); }
-        public void BroadcastMessage(string method, object value = null) { Engine.SendMessage(this, method, value, true); }
 
         public static GameObject Find(string name) { return Engine.FindGameObject(name); }
     }
-
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
     public class Component : Object
     {
@@ -208,19 +179,12 @@ namespace UnityEngine
         public GameObject gameObject { get { return FGameObject; } }
         public Transform transform { get { return FGameObject?.transform; } }
         public override string name { get { return FGameObject?.name ?? base.name; } set { if (FGameObject != null) FGameObject.name = value; } }
-        public string tag { get { return FGameObject.tag; } set { FGameObject.tag = value; } }
         internal override bool IsAlive { get { return !FDestroyed && FGameObject != null && !FGameObject.FDestroyed; } }
 
         public T GetComponent<T>() { return FGameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return FGameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return FGameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return FGameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return FGameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return FGameObject.GetComponentInParent<T>(); }
-        public bool CompareTag(string t) { return FGameObject.CompareTag(t); }
-        public void SendMessage(string method, object value = null) { FGameObject.SendMessage(method, value); }
-        public void SendMessage(string method, object value, SendMessageOptions options) { FGameObject.SendMessage(method, value); }
-        public void BroadcastMessage(string method, object value = null) { FGameObject.BroadcastMessage(method, value); }
     }
 
     public class Behaviour : Component
@@ -242,14 +206,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public Coroutine StartCoroutine(string method) { return Engine.StartCoroutine(this, (IEnumerator)Engine.Invoke(this, method, null)); }
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(this, routine); }
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, routine); }
-        public void StopCoroutine(string method) { Engine.StopCoroutine(this, method); }
         public void StopAllCoroutines() { Engine.StopAllCoroutines(this); }
-        public void Invoke(string method, float time) { Engine.StartCoroutine(this, Engine.InvokeLater(this, method, time)); }
-        public void CancelInvoke() { Engine.StopCoroutine(this, "Invoke"); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class Transform : Component, IEnumerable
@@ -298,19 +255,9 @@ namespace UnityEngine
             get { return FParent == null ? FLocalRotation : FParent.rotation * FLocalRotation; }
             set { FLocalRotation = FParent == null ? value : Quaternion.Inverse(FParent.rotation) * value; }
         }
-        public Vector3 localEulerAngles { get { return FLocalRotation.eulerAngles; } set { FLocalRotation = Quaternion.Euler(value); } }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 localScale { get { return FLocalScale; } set { FLocalScale = value; } }
         public Vector3 lossyScale { get { return FParent == null ? FLocalScale : Vector3.Scale(FParent.lossyScale, FLocalScale); } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
 
-        public void Translate(Vector3 v) { position += rotation * v; }
-        public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-        public void Rotate(Vector3 euler) { FLocalRotation = FLocalRotation * Quaternion.Euler(euler); }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-
-        public int GetSiblingIndex() { return FParent == null ? 0 : FParent.FChildren.IndexOf(this); }
         public void SetSiblingIndex(int i)
         {
             if (FParent == null) return;
@@ -320,7 +267,6 @@ namespace UnityEngine
         }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.FParent) if (t == p) return true; return false; }
 
         // Finds a child by name or path; on placeholder content a missing one is made as a new placeholder.
         public Transform Find(string path)
@@ -345,14 +291,11 @@ namespace UnityEngine
             }
             return t;
         }
-        public Transform FindChild(string name) { return Find(name); }
-        public void DetachChildren() { foreach (Transform c in FChildren.ToArray()) c.SetParent(null); }
     }
 
     public class RectTransform : Transform
     {
         public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
-        public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
         public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
@@ -360,10 +303,5 @@ namespace UnityEngine
         public Vector2 offsetMin { get; set; }
         public Vector2 offsetMax { get; set; }
         public Rect rect { get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); } }
-        public enum Axis { Horizontal, Vertical }
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
-        }
     }
 }

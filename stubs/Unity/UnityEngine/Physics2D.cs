@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: 2D physics as the map needs it. A Rigidbody2D's velocity moves its body each fixed
 // step; solid enabled colliders block it (axis by axis); triggers send OnTriggerEnter2D/Stay2D/Exit2D to both objects
 // (Exit also when one is switched off).
-// Axis-aligned boxes and circles (as their bounding boxes) are enough.
+// Axis-aligned boxes are enough.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -29,25 +29,12 @@ namespace UnityEngine
         internal override Vector2 Extents { get { return size / 2; } }
     }
 
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-        internal override Vector2 Extents { get { return new Vector2(radius, radius); } }
-    }
-
-    public class Collision2D
-    {
-        public Collider2D collider { get; internal set; }
-        public GameObject gameObject { get { return collider.gameObject; } }
-    }
+    public class Collision2D { }
 
     public class Rigidbody2D : Component
     {
         public Vector2 velocity { get; set; }
-        public bool isKinematic { get; set; }
         public float gravityScale { get; set; }
-        public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
-        public void MovePosition(Vector2 p) { position = p; }
     }
 
     public static class Physics2D

@@ -12,17 +12,13 @@ namespace UnityEngine
         static float FTime;
         static float FDelta;
         internal static float FrameTime { get { return 1f / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 30); } }
-        internal static void Reset() { FTime = 0; FDelta = 0; frameCount = 0; }
-        internal static void Advance() { FDelta = FrameTime; FTime += FDelta; frameCount++; }
+        internal static void Reset() { FTime = 0; FDelta = 0; }
+        internal static void Advance() { FDelta = FrameTime; FTime += FDelta; }
         public static float time { get { return FTime; } }
         public static float deltaTime { get { return FDelta; } }
-        public static float unscaledDeltaTime { get { return FDelta; } }
         public static float fixedDeltaTime { get { return FDelta > 0 ? FDelta : FrameTime; } set { } }
         public static float realtimeSinceStartup { get { return FTime; } }
         public static float unscaledTime { get { return FTime; } }
-        public static float timeSinceLevelLoad { get { return FTime; } }
-        public static float timeScale { get; set; } = 1f;
-        public static int frameCount { get; private set; }
     }
 
     public enum KeyCode
@@ -52,10 +48,6 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode k) { return FUp.Contains(k); }
         public static bool GetMouseButton(int b) { return FHeld.Contains(KeyCode.Mouse0 + b); }
         public static bool GetMouseButtonDown(int b) { return FDown.Contains(KeyCode.Mouse0 + b); }
-        public static bool GetMouseButtonUp(int b) { return FUp.Contains(KeyCode.Mouse0 + b); }
-        public static bool anyKeyDown { get { return FDown.Count > 0; } }
-        public static bool anyKey { get { return FHeld.Count > 0; } }
-        public static int touchCount { get { return 0; } }
         public static float GetAxis(string axis) { return GetAxisRaw(axis); }
         public static float GetAxisRaw(string axis)
         {
@@ -68,7 +60,7 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { WindowsEditor = 7, Android = 11, IPhonePlayer = 8 }
+    public enum RuntimePlatform { Android = 11 }
     public enum SystemLanguage { Chinese = 6, English = 10, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
 
     public static class Application
@@ -76,18 +68,16 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
         public static string version { get { return "1.0"; } }
         public static string bundleIdentifier { get { return "com.example.wuxia"; } }
-        public static string identifier { get { return bundleIdentifier; } }
         public static bool isPlaying { get { return true; } }
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.ChineseTraditional;
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-        public static string persistentDataPath { get { return Path.GetTempPath(); } }
         public static string temporaryCachePath { get { return Path.GetTempPath(); } }
         public static void OpenURL(string url) { Engine.Print("open url: " + url); }
         public static void Quit() { Engine.Print("quit"); Engine.QuitRequested = true; }
     }
 
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+    public static class SleepTimeout { public const int NeverSleep = -1; }
 
     public static class Screen
     {
@@ -110,9 +100,7 @@ namespace UnityEngine
     {
         public static void Log(object m) { Console.Error.WriteLine(m); }
         public static void LogWarning(object m) { Console.Error.WriteLine(m); }
-        public static void LogError(object m) { Console.Error.WriteLine(m); }
         public static void LogException(Exception e) { Engine.Error("LogException", e); }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
     }
 
     public static class Gizmos
@@ -149,7 +137,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
         public static void Save() { File.WriteAllText(FPath, JsonSerializer.Serialize(FValues)); FDirty = false; }
         // Drops what is in memory, so the next read comes from the file (a restart).
         public static void Reload() { Flush(); FValues = null; }
@@ -175,15 +162,8 @@ namespace UnityEngine
     public static class GUILayout { public static void Space(float pixels) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute(float h = 8) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TextAreaAttribute : Attribute { public TextAreaAttribute(int a = 3, int b = 3) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } }
 }
 
 // Imported by some scripts; none of its members is called.

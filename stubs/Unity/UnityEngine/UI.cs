@@ -11,28 +11,19 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    public abstract class UnityEventBase
-    {
-        public abstract int GetListenerCount();
-    }
-    public class UnityEvent : UnityEventBase
+    public class UnityEvent
     {
         readonly List<UnityAction> FList = new List<UnityAction>();
         public void AddListener(UnityAction a) { FList.Add(a); }
-        public void RemoveListener(UnityAction a) { FList.Remove(a); }
-        public void RemoveAllListeners() { FList.Clear(); }
         // As Unity, a listener that throws is logged and the others still run.
         public void Invoke() { foreach (UnityAction a in FList.ToArray()) try { a(); } catch (Exception e) { Debug.LogException(e); } }
-        public override int GetListenerCount() { return FList.Count; }
     }
-    public class UnityEvent<T0> : UnityEventBase
+    public class UnityEvent<T0>
     {
         readonly List<UnityAction<T0>> FList = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> a) { FList.Add(a); }
-        public void RemoveListener(UnityAction<T0> a) { FList.Remove(a); }
         public void RemoveAllListeners() { FList.Clear(); }
         public void Invoke(T0 v) { foreach (UnityAction<T0> a in FList.ToArray()) try { a(v); } catch (Exception e) { Debug.LogException(e); } }
-        public override int GetListenerCount() { return FList.Count; }
     }
 }
 
@@ -44,21 +35,17 @@ namespace UnityEngine.EventSystems
     {
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
-        public Vector2 pressPosition { get; set; }
         public GameObject pointerPress { get; set; }
-        public int clickCount { get; set; } = 1;
     }
     public interface IEventSystemHandler { }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
     public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
     public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 
-    public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4, Drag = 5, BeginDrag = 13, EndDrag = 14 }
+    public enum EventTriggerType { PointerClick = 4 }
 
-    public class EventTrigger : MonoBehaviour, IPointerClickHandler, IPointerDownHandler, IPointerUpHandler
+    public class EventTrigger : MonoBehaviour, IPointerClickHandler
     {
         public class TriggerEvent : UnityEvent<BaseEventData> { }
         public class Entry
@@ -69,8 +56,6 @@ namespace UnityEngine.EventSystems
         public List<Entry> triggers = new List<Entry>();
         void Fire(EventTriggerType id, BaseEventData d) { foreach (Entry e in triggers.ToArray()) if (e.eventID == id) e.callback.Invoke(d); }
         public void OnPointerClick(PointerEventData d) { Fire(EventTriggerType.PointerClick, d); }
-        public void OnPointerDown(PointerEventData d) { Fire(EventTriggerType.PointerDown, d); }
-        public void OnPointerUp(PointerEventData d) { Fire(EventTriggerType.PointerUp, d); }
     }
 }
 
@@ -85,20 +70,7 @@ namespace UnityEngine
         }
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-    public class Canvas : Behaviour
-    {
-        public int sortingOrder { get; set; }
-        public bool overrideSorting { get; set; }
-        public RenderMode renderMode { get; set; }
-    }
-    public class CanvasGroup : Behaviour
-    {
-        public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
-    }
+    public enum TextAnchor { UpperLeft, MiddleLeft }
 }
 
 namespace UnityEngine.UI
@@ -107,26 +79,16 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
-        public Material material { get; set; }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
         public void SetNativeSize() { }
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { Color c = color; c.a = alpha; color = c; }
     }
     public abstract class MaskableGraphic : Graphic { }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
         public Sprite sprite { get; set; }
-        public Sprite overrideSprite { get { return sprite; } set { sprite = value; } }
         public float fillAmount { get; set; } = 1f;
-        public Type type { get; set; }
-        public FillMethod fillMethod { get; set; }
-        public bool preserveAspect { get; set; }
     }
-    public class RawImage : MaskableGraphic { public Texture texture { get; set; } }
 
     public class Text : MaskableGraphic
     {
@@ -137,22 +99,17 @@ namespace UnityEngine.UI
         public float preferredWidth { get { return text.Split('\n').Max(l => l.Length) * fontSize; } }
         public float preferredHeight { get { return text.Split('\n').Length * fontSize; } }
         public TextAnchor alignment { get; set; }
-        public bool supportRichText { get; set; } = true;
     }
 
     public class Outline : Shadow { }
     public class Shadow : UIBehaviour
     {
         public Color effectColor { get; set; } = new Color(0, 0, 0, 0.5f);
-        public Vector2 effectDistance { get; set; } = new Vector2(1, -1);
     }
-    public class Mask : UIBehaviour { public bool showMaskGraphic { get; set; } = true; }
 
     public class Selectable : UIBehaviour
     {
         public bool interactable { get; set; } = true;
-        public Graphic targetGraphic { get; set; }
-        public bool IsInteractable() { return interactable; }
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -160,15 +117,6 @@ namespace UnityEngine.UI
         public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
         public void OnPointerClick(PointerEventData d) { if (isActiveAndEnabled && interactable) onClick.Invoke(); }
-    }
-
-    public class Toggle : Selectable, IPointerClickHandler
-    {
-        public class ToggleEvent : UnityEvent<bool> { }
-        bool FIsOn;
-        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-        public bool isOn { get { return FIsOn; } set { if (FIsOn == value) return; FIsOn = value; onValueChanged.Invoke(value); } }
-        public void OnPointerClick(PointerEventData d) { if (isActiveAndEnabled && interactable) isOn = !isOn; }
     }
 
     public class Slider : Selectable, IDragHandler
@@ -204,24 +152,13 @@ namespace UnityEngine.UI
         public class ScrollEvent : UnityEvent<float> { }
         float FValue;
         public ScrollEvent onValueChanged { get; set; } = new ScrollEvent();
-        public float size { get; set; } = 1f;
-        public int numberOfSteps { get; set; }
         public float value { get { return FValue; } set { float v = Mathf.Clamp01(value); if (v == FValue) return; FValue = v; onValueChanged.Invoke(v); } }
     }
 
     public class ScrollRect : UIBehaviour
     {
-        public class ScrollRectEvent : UnityEvent<Vector2> { }
-        public RectTransform content { get; set; }
-        public Vector2 velocity { get; set; }
         public float verticalNormalizedPosition { get; set; } = 1f;
         public float horizontalNormalizedPosition { get; set; }
-        public Vector2 normalizedPosition { get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); } }
-        public bool vertical { get; set; } = true;
-        public bool horizontal { get; set; }
-        public ScrollRectEvent onValueChanged { get; set; } = new ScrollRectEvent();
-        public Scrollbar verticalScrollbar { get; set; }
-        public Scrollbar horizontalScrollbar { get; set; }
     }
 
     public class InputField : Selectable
@@ -232,8 +169,6 @@ namespace UnityEngine.UI
         public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
         public int characterLimit { get; set; }
-        public Text textComponent { get; set; }
-        public Graphic placeholder { get; set; }
         public string text
         {
             get { return FText; }
@@ -250,28 +185,14 @@ namespace UnityEngine.UI
     public class LayoutGroup : UIBehaviour
     {
         public RectOffset padding { get; set; } = new RectOffset();
-        public TextAnchor childAlignment { get; set; }
     }
     public class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
         public float spacing { get; set; }
-        public bool childForceExpandWidth { get; set; } = true;
-        public bool childForceExpandHeight { get; set; } = true;
     }
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
     public class GridLayoutGroup : LayoutGroup
     {
-        public enum Constraint { Flexible, FixedColumnCount, FixedRowCount }
         public Vector2 cellSize { get; set; } = new Vector2(100, 100);
-        public Vector2 spacing { get; set; }
-        public Constraint constraint { get; set; }
-        public int constraintCount { get; set; }
-    }
-    public class ContentSizeFitter : UIBehaviour { }
-    public class LayoutElement : UIBehaviour
-    {
-        public float preferredWidth { get; set; } = -1;
-        public float preferredHeight { get; set; } = -1;
     }
 }

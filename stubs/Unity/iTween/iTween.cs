@@ -12,7 +12,7 @@ using UnityEngine.UI;
 // (move, scale, fade) on an object replaces the running one.
 public class iTween : MonoBehaviour
 {
-    public enum EaseType { linear, easeOutExpo, easeInOutCubic, easeInOutBack, easeOutBounce }
+    public enum EaseType { easeOutExpo, easeInOutCubic, easeInOutBack, easeOutBounce }
 
     enum Kind { Move, Scale, Fade }
 
