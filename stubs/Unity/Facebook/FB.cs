@@ -30,7 +30,6 @@ namespace Facebook.Unity
 
     public static class FB
     {
-        static bool FCancelNextLogin;
         static string FUserId;
         static string FUserName;
 
@@ -50,12 +49,6 @@ namespace Facebook.Unity
             if (!IsInitialized)
             {
                 r.Error = "FB.Init() has not been called";
-            }
-            else if (FCancelNextLogin)
-            {
-                FCancelNextLogin = false;
-                r.Cancelled = true;
-                r.RawResult = "{\"cancelled\":true}";
             }
             else
             {
