@@ -92,7 +92,7 @@ public class TControl_Plane : MonoBehaviour
     }
 
     // 文字面板（對話、提問、劇情）顯示時按鈕不作用：裝置上對話視窗蓋住它們
-    private static bool Text_Showing()
+    public static bool Text_Showing()
     {
         return TText_Plane.Instance != null && TText_Plane.Instance.gameObject.activeSelf;
     }

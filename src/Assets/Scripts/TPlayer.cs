@@ -87,7 +87,7 @@ public class TPlayer : MonoBehaviour
 	//* 文字面板（對話、選單）蓋住操作面板時也不能走
 	private void Update_Control()
 	{
-		FPlayerMovement.enabled = FControl_Flag && !FMoveTo_Flag && !FDie_Flag && !( TText_Plane.Instance != null && TText_Plane.Instance.gameObject.activeSelf );
+		FPlayerMovement.enabled = FControl_Flag && !FMoveTo_Flag && !FDie_Flag && !TControl_Plane.Text_Showing();
 		if( !FPlayerMovement.enabled ){ FRigidbody.velocity = Vector2.zero; }
 	}
 

@@ -268,17 +268,19 @@ namespace UnityEngine
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
+        Transform Child(string name) { return FChildren.FirstOrDefault(c => c.name == name && !c.FDestroyed); }
+
         // Finds a child by name or path; on placeholder content a missing one is made as a new placeholder.
         public Transform Find(string path)
         {
             Transform t = this;
             foreach (string part in path.Split('/'))
             {
-                Transform next = t.FChildren.FirstOrDefault(c => c.name == part && !c.FDestroyed);
+                Transform next = t.Child(part);
                 if (next == null)
                 {
                     if (!t.FGameObject.FPlaceholder) return null;
-                    Transform holder = Engine.PlaceholderHolders.TryGetValue(part, out string h) ? t.FChildren.FirstOrDefault(c => c.name == h && !c.FDestroyed) ?? t : t;
+                    Transform holder = Engine.PlaceholderHolders.TryGetValue(part, out string h) ? t.Child(h) ?? t : t;
                     next = new GameObject(part, true, holder).transform;
                     if (Engine.PlaceholderLayout.TryGetValue(part, out Rect r))
                     {
