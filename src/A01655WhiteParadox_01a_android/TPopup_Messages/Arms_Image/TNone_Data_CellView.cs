@@ -94,7 +94,7 @@ public class TNone_Data_CellView : EnhancedScrollerCellView
             FImage_ary[i].color = Color.Lerp(FImage_Color_ary[i], Color.black, _t);
         }
 
-        FSelf_Image.color = Color.Lerp(FDisplay_Color, Color.black, _t);
+        FSelf_Image.color = Color.Lerp(FDefault_Color, Color.black, _t);
     }
 
     public override void RefreshCellView()
