@@ -54,9 +54,9 @@ public class TFights_LevelUp_SpriteRenderer : MonoBehaviour {
 				Gradient_SpriteRenderer.color = new Color(1, 1, 1, value0 / 0.2f);
 			}
 			else if( Is_Between(value0, 0.8f, 1.0f) ) {
-				FSelf_SpriteRenderer.color = new Color(1, 1, 1, (value0 - 0.8f) / 0.2f);
-				SpeedLine_SpriteRenderer.color = new Color(1, 1, 1, (value0 - 0.8f) / 0.2f);
-				Gradient_SpriteRenderer.color = new Color(1, 1, 1, (value0 - 0.8f) / 0.2f);
+				FSelf_SpriteRenderer.color = new Color(1, 1, 1, (1.0f - value0) / 0.2f);
+				SpeedLine_SpriteRenderer.color = new Color(1, 1, 1, (1.0f - value0) / 0.2f);
+				Gradient_SpriteRenderer.color = new Color(1, 1, 1, (1.0f - value0) / 0.2f);
 			}
 			else {
 			}
