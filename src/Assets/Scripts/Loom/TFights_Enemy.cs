@@ -413,7 +413,7 @@ public class TFights_Enemy : MonoBehaviour {
 					case 1:
 					gameObject.transform.localPosition = new Vector3(0f,-0.4f,0);
 					gameObject.transform.localScale = new Vector3(1,1,1);
-					iTween.ScaleFrom(gameObject,iTween.Hash("islocal",true,"scale",_old_position,"time",0.25f,"easetype",iTween.EaseType.easeInOutCubic));
+					iTween.MoveFrom(gameObject,iTween.Hash("islocal",true,"position",_old_position,"time",0.25f,"easetype",iTween.EaseType.easeInOutCubic));
 					break;
 					case 2:
 					gameObject.transform.localPosition = new Vector3(1.5f,-0.4f,0);
