@@ -107,7 +107,7 @@ public class TText_Image : MonoBehaviour
 					_text += FMessage[_i];
 					_i++;
 				}
-				_tag1 += FMessage[_i];
+				if( _i < FMessage.Length ){ _tag1 += FMessage[_i]; }
 				_i++;
 				while( _i < FMessage.Length ){
 					_tag1 += FMessage[_i];
