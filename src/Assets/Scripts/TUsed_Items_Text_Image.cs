@@ -70,6 +70,7 @@ public class TUsed_Items_Text_Image : MonoBehaviour {
 				_t += Time.fixedDeltaTime;
 			}
 		}
+		FSelf_RectTransform.localScale = Vector3.one;
 
 		List<TTag_Data> _list = new List<TTag_Data> ();
 		string _tag0 = string.Empty;
