@@ -56,6 +56,7 @@ public class TFights_BackGround : MonoBehaviour {
 	private bool								FAutoPlayWaveY;
 	private bool								FSkyCloud_Flag;
 	private Color								FShow_Color;
+	private Sprite								FLoaded_Sprite;
 
 	public static TFights_BackGround Instance {
 		get {return FInstance;}
@@ -259,7 +260,13 @@ public class TFights_BackGround : MonoBehaviour {
 
 		//是否讀取背景圖
 		if (www.error == null) {
-			Self_SpiteRender.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f , 0.5f));
+			Texture2D _texture = www.texture;
+			if (FLoaded_Sprite != null) {
+				Destroy(FLoaded_Sprite.texture);
+				Destroy(FLoaded_Sprite);
+			}
+			FLoaded_Sprite = Sprite.Create(_texture, new Rect(0, 0, _texture.width, _texture.height), new Vector2(0.5f , 0.5f));
+			Self_SpiteRender.sprite = FLoaded_Sprite;
 			Self_SpiteRender.color = new Color(0, 0, 0, 0);
 			
 			FFader_Time = 0.5f;
