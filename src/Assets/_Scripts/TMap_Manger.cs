@@ -373,6 +373,7 @@ public partial class TMap_Manger : MonoBehaviour
 
                 TGameData.Instance.HP = TGameData.Instance.Max_HP;
                 TGameData.Instance.MP = TGameData.Instance.Max_MP;
+                TGameData.Instance.Gold -= _gold;
 
                 TCircle_Mask.Instance.FaderOut( TPlayer.Instance.transform.position, 0.5f, true );
 
@@ -380,6 +381,7 @@ public partial class TMap_Manger : MonoBehaviour
 
                 TStatus_Plane.Instance.Update_HP();
                 TStatus_Plane.Instance.Update_MP();
+                TStatus_Plane.Instance.Update_Gold();
 
                 while ( _ins.Wait_Text_Flag )
                     yield return null;
