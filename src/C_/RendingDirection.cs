@@ -129,6 +129,8 @@ public class RendingDirection : MonoBehaviour
             return Vector3.down;
         case Direction.Down:
             return Vector3.up;
+        case Direction.Left:
+            return Vector3.right;
         default:
             return Vector3.left;
         }
