@@ -110,6 +110,7 @@ public class TMenu3_Image : MonoBehaviour {
 		}
 
 		if(Update_Flag) {
+			FOld_Question_Ans = FQuestion_Ans;
 			Update_Ans_Button();
 		}
 
@@ -121,8 +122,10 @@ public class TMenu3_Image : MonoBehaviour {
 
 	public void Show(int _default_ans, string ans0, string ans1, string ans2 = null) {
 
-		if(_default_ans != -1)
+		if(_default_ans != -1) {
 			FOld_Question_Ans = _default_ans;
+			FQuestion_Ans = _default_ans;
+		}
 
 		Ans_Text0.text = ans0;
 		Ans_Text1.text = ans1;
