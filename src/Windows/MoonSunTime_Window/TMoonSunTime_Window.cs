@@ -83,17 +83,18 @@ public class TMoonSunTime_Window : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(FFinish_Time > 0.0f) {
+			bool crossing = FFinish_Time > 1.0f;
 			FFinish_Time -= Time.deltaTime;
 			if(FFinish_Time < 0.0f) FFinish_Time = 0.0f;
 			if(FFinish_Time <= 1.0f) {
 				if(FInput_Status > 0) {
-					THelper.PlaySound(Success1_AudioClip);
+					if(crossing) THelper.PlaySound(Success1_AudioClip);
 					MoonSunTime_Image.transform.localScale = Vector3.one * Mathf.Lerp( 1.0f, 3.0f, (1.0f - FFinish_Time));
-					TCameraFilter.Instance.Show_FX_EarthQuake(1.0f);
+					if(crossing) TCameraFilter.Instance.Show_FX_EarthQuake(1.0f);
 				}
 				else {
-					THelper.PlaySound(Fault_AudioClip);
-					TCameraFilter.Instance.Show_Distortion_Flag(1.0f);
+					if(crossing) THelper.PlaySound(Fault_AudioClip);
+					if(crossing) TCameraFilter.Instance.Show_Distortion_Flag(1.0f);
 					MoonSunTime_Image.transform.localScale = Vector3.one * Mathf.Lerp( 1.0f, 0.0f, (1.0f - FFinish_Time));
 				}
 
