@@ -74,6 +74,7 @@ public class TText_Image : MonoBehaviour
 				yield return new WaitForFixedUpdate();
 				_t += Time.fixedDeltaTime;
 			}
+			FSelf_RectTransform.localScale = Vector3.one;
 		} else {
 			FSelf_RectTransform.localScale = Vector3.one;
 		}
