@@ -102,7 +102,7 @@ public class TUsed_Items_Text_Image : MonoBehaviour {
 					}
 					_text += FMessage [i];
 				}
-				_tag1 += FMessage [i];
+				if (i < FMessage.Length) { _tag1 += FMessage [i]; }
 				for (i++; i < FMessage.Length; i++) {
 					_tag1 += FMessage [i];
 					if (FMessage [i] == '>') {

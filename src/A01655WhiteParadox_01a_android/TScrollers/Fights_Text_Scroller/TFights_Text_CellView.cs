@@ -107,7 +107,7 @@ public class TFights_Text_CellView : EnhancedScrollerCellView
                         text += FData.Text[i];
                     }
 
-                    tag1 += FData.Text[i];
+                    if (i < FData.Text.Length) tag1 += FData.Text[i];
                     i++;
                     for (; i < FData.Text.Length; i++)
                     {
