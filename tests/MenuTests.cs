@@ -142,11 +142,19 @@ public class MenuTests
         TGameData data = TGameData.Instance;
         data.HP = 1;
         data.MP = 1;
+        int paid = data.Gold - data.Get_Hotel_Gold();
         Talk(game, 2);                      // inn
         Answer(game, 0);
         Assert.True(game.Until(() => data.HP == data.Max_HP, 5));
         Assert.Equal((int)data.Max_MP, (int)data.MP);
+        Assert.Equal(paid, (int)data.Gold);
         Read(game);
+        Talk(game, 2);                      // the keys: Down marks "no", Space takes it
+        game.Do("key DownArrow");
+        Assert.Equal(Color.red, Game.Find("Menu3_Image/Ans_Image1").GetComponent<Image>().color);
+        game.Do("key Space");
+        Read(game);
+        Assert.Equal(paid, (int)data.Gold);
 
         Talk(game, 5);                      // record shop
         Answer(game, 0);
