@@ -252,6 +252,7 @@ public class CombatTests
         Assert.Equal(2, (int)gd.Level);
         Assert.True(gd.Get_Enemy_Illustrations_Flag(2));
         game.Do("wait 2");
+        Assert.True(TFights_LevelUp_SpriteRenderer.Instance.GetComponent<SpriteRenderer>().color.a < 0.01f);   // the banner has faded out
         Assert.Contains(Line(11, "9", "24"), Log());
         Assert.Contains(Line(13, gd.Player_Name, "2"), Log());
 
