@@ -111,6 +111,7 @@ public class MapTests
         game.Do("click Search_Button");
         Assert.True(game.Until(Waiting, 3));
         Shows(TText_Datas.Instance.Get_Actor_Text(2, 4, 1));
+        Assert.Equal(Vector3.one, Game.Find("Text_Image").transform.localScale);   // grown to full size
         Assert.True(men.Actor_Info.gameObject.activeSelf);
         game.Do("hold DownArrow 0.5");   // the text plane covers the controls
         Near(new Vector3(28.16f, 34.56f, 0), TPlayer.Instance.Position);
