@@ -1,4 +1,4 @@
-// Issue 8: fights (TFights_Manger) from the map: start, fight, moves, items, arms and armor, escape, win and loss.
+// Fights (TFights_Manger) from the map: start, fight, moves, items, arms and armor, escape, win and loss.
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;

@@ -1,4 +1,4 @@
-// Issue 9: story events from their triggers (talks, areas, doors, searched things), the event methods that were
+// Story events from their triggers (talks, areas, doors, searched things), the event methods that were
 // missing, and the ending. The opening (Event0, Event0_1) is in MapTests and CombatTests.
 using System;
 using System.Linq;

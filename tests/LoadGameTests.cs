@@ -1,4 +1,4 @@
-// Issue 4: the introduction story and the LoadGame scene (slots, new game, delete, load, back).
+// The introduction story and the LoadGame scene (slots, new game, delete, load, back).
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Issue 6: the map scene Map0 (enter, walk, change maps, talk, treasures, areas, save), then the rules they rest on.
+// The map scene Map0 (enter, walk, change maps, talk, treasures, areas, save), then the rules they rest on.
 using System;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Issue 5: enemy illustrations, game staff, leaderboard, exit, and the finish-story and staff pages.
+// Enemy illustrations, game staff, leaderboard, exit, and the finish-story and staff pages.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Issue 7: the map's menus and shops: character menu, NPC shops, item shop, tips, options, big and dungeon maps,
+// The map's menus and shops: character menu, NPC shops, item shop, tips, options, big and dungeon maps,
 // admin pages. Rows of a list share a name; the player tells them apart by rank: Row, Row[1], Row[2]...
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 3: the options window from the title, and the Facebook and Google sign-in buttons.
+// The options window from the title, and the Facebook and Google sign-in buttons.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;

@@ -1,4 +1,4 @@
-// Issue 2: the title screen after a guest login, its menu, the exit window, the links and the disconnect window.
+// The title screen after a guest login, its menu, the exit window, the links and the disconnect window.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
