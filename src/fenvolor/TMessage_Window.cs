@@ -22,8 +22,8 @@ public class TMessage_Window : MonoBehaviour
             {
                 //在原物件的底下產生加入
                 GameObject Parent_gameObject = THelper.Get_GameObject("Canvas", true);
-                TMessage_Window _resource = (TMessage_Window)Resources.Load<TMessage_Window>("window/Message_Window");
-                TMessage_Window.FInstance = (TMessage_Window)UnityEngine.Object.Instantiate(_resource);
+                TMessage_Window _resource = Resources.Load<TMessage_Window>("window/Message_Window");
+                TMessage_Window.FInstance = UnityEngine.Object.Instantiate(_resource);
                 TMessage_Window.FInstance.gameObject.transform.SetParent(Parent_gameObject.transform);
                 TMessage_Window.FInstance.gameObject.transform.localScale = Vector3.one;
                 TMessage_Window.FInstance.name = "Message_Window";

@@ -25,8 +25,8 @@ public class TNew_Player_Window : MonoBehaviour
             {
                 //在原物件的底下產生加入
                 GameObject Parent_gameObject = THelper.Get_GameObject("Canvas", true);
-                TNew_Player_Window _resource = (TNew_Player_Window)Resources.Load<TNew_Player_Window>("window/New_Player_Window");
-                TNew_Player_Window.FInstance = (TNew_Player_Window)UnityEngine.Object.Instantiate(_resource);
+                TNew_Player_Window _resource = Resources.Load<TNew_Player_Window>("window/New_Player_Window");
+                TNew_Player_Window.FInstance = UnityEngine.Object.Instantiate(_resource);
                 TNew_Player_Window.FInstance.gameObject.transform.SetParent(Parent_gameObject.transform);
                 TNew_Player_Window.FInstance.gameObject.transform.localScale = Vector3.one;
                 TNew_Player_Window.FInstance.name = "New_Player_Window";

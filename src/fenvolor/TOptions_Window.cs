@@ -66,8 +66,8 @@ public class TOptions_Window : MonoBehaviour
             {
                 //在原物件的底下產生加入
                 GameObject Parent_gameObject = THelper.Get_GameObject("Canvas", true);
-                TOptions_Window _resource = (TOptions_Window)Resources.Load<TOptions_Window>("window/Options_Window");
-                TOptions_Window.FInstance = (TOptions_Window)UnityEngine.Object.Instantiate(_resource);
+                TOptions_Window _resource = Resources.Load<TOptions_Window>("window/Options_Window");
+                TOptions_Window.FInstance = UnityEngine.Object.Instantiate(_resource);
                 TOptions_Window.FInstance.gameObject.transform.SetParent(Parent_gameObject.transform);
                 TOptions_Window.FInstance.gameObject.transform.localScale = Vector3.one;
                 TOptions_Window.FInstance.name = "Options_Window";

@@ -11,7 +11,7 @@ public class TMoonSunTime_Window : MonoBehaviour {
 			if(FInstance == null) {
 				GameObject obj_cav = THelper.Get_GameObject("Canvas");
 				TMoonSunTime_Window ui = Resources.Load<TMoonSunTime_Window>("Window/MoonSunTime_Window");
-				FInstance = (TMoonSunTime_Window)Object.Instantiate(ui);
+				FInstance = Object.Instantiate(ui);
 				FInstance.gameObject.transform.SetParent(obj_cav.transform);
 				FInstance.gameObject.transform.localScale = Vector3.one;
 				FInstance.name = "MoonSunTime_Window";
