@@ -45,7 +45,7 @@ public class TText_Image : MonoBehaviour
 
 	public void Show( string _name, string _text )
 	{
-		Status_Flag = -1;
+		Status_Flag = Cls_Status.INIT;
 		Name_Text.text = _name;
 		Text_Text.text = string.Empty;
 		RectTransform _rect = Text_Text.GetComponent< RectTransform >();
@@ -166,12 +166,12 @@ public class TText_Image : MonoBehaviour
 			}
 			_idx++;
 		}
-		Status_Flag = 1;
+		Status_Flag = Cls_Status.DISP;
 	}
 
 	public void Hiden()
 	{
-		Status_Flag = 0;
+		Status_Flag = Cls_Status.NONE;
 		gameObject.SetActive( false );
 	}
 }

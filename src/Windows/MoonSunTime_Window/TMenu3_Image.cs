@@ -115,7 +115,7 @@ public class TMenu3_Image : MonoBehaviour {
 		}
 
 		if(Input.GetKeyUp (KeyCode.Space) == true) {
-			Status_Flag = 0;
+			Status_Flag = Cls_Status.NONE;
 			Hiden();
 		}
 	}
@@ -147,7 +147,7 @@ public class TMenu3_Image : MonoBehaviour {
 	}
 
 	public void Hiden() {
-		Status_Flag = 0;
+		Status_Flag = Cls_Status.NONE;
 		gameObject.SetActive(false);
 	}
 }

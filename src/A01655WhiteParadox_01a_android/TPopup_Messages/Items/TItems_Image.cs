@@ -391,7 +391,7 @@ public class TItems_Image : MonoBehaviour, IEnhancedScrollerDelegate
 
     public void Hiden()
     {
-        Status_Flag = 0;
+        Status_Flag = Cls_Status.NONE;
         gameObject.SetActive(false);
     }
 
