@@ -206,13 +206,13 @@ public class TFights_Text_CellView : EnhancedScrollerCellView
                     break;
                 }
             }
-            if (idx == FData.Text_Idx)
-            {
-                break;
-            }
             if (data.Tag1 != string.Empty)
             {
                 view += data.Tag1;
+            }
+            if (idx == FData.Text_Idx)
+            {
+                break;
             }
         }
         Text_Text.text = view;

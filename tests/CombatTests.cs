@@ -104,6 +104,12 @@ public class CombatTests
         Assert.Equal(gd.HP + "/" + gd.Max_HP, Game.Text("TFights_Plane/HP_Bar/Value_Text"));
         Assert.Equal(gd.MP + "/" + gd.Max_MP, Game.Text("TFights_Plane/MP_Bar/Value_Text"));
         for (int i = 0; i < 6; i++) Assert.Equal(TText_Datas.Instance.Get_Menu_Text(17 + i), Game.Text("Fight_Menu_Text" + i));
+
+        // a line that ends inside a tag shows its closing tag too
+        string tagged = "<color=red>" + Line(10) + "</color>";
+        TFights_Text_Image.Instance.Add_Text(false, tagged);
+        game.Do("wait 2");
+        Assert.Contains(tagged, Log());
     }
 
     [Fact]
